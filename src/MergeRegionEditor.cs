@@ -1,0 +1,398 @@
+using System;
+using System.Linq;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.SS.Util;
+
+using Lorvirix;
+
+#region Custom UI Editors
+sealed class MergeRegionEditor : UITypeEditor
+{
+	private SheetSync WorkingList;
+	private int RowOffset;
+	private int ColOffset;
+	private int ReadRowOffset;
+	private int ReadColOffset;
+	private ExcelAppendOptions ModifiedRegion;
+	private ScaledRange OriginalRegion;
+	private string PathToSelectSheet;
+	private string DisplayName;
+
+	public MergeRegionEditor(SheetSync rowsSource)
+	{
+		
+		WorkingList = rowsSource;
+		
+		InitializeProps();
+	}
+	public MergeRegionEditor(SheetSync rowsSource, ExcelAppendOptions region) : this(rowsSource.SheetName(), region.Region, region.RowOffset, region.ColOffset, region.CountOfReads)
+	{
+		
+		WorkingList = rowsSource;
+	}
+	public MergeRegionEditor(SheetSync rowsSource, ScaledRange region)
+	{
+		
+		WorkingList = rowsSource;
+		
+		SetBounds(region);
+		
+		RowOffset = region.GetStartOffset();
+		ColOffset = region.GetEndOffset();
+		
+		InitializeProps();
+	}
+	public MergeRegionEditor(string descrForEditor, string descrFullRegion, int inOffset, int reOffset, int maxRead)
+	{
+		
+		SetBounds(new ScaledRange(descrFullRegion, inOffset, reOffset, maxRead));
+		
+		SetRegionName(descrForEditor);
+		
+		RowOffset = inOffset;
+		ColOffset = reOffset;
+		
+		InitializeProps();
+	}
+
+	public ScaledRange GetBounds()
+	{
+		return OriginalRegion;
+	}
+	public void SetBounds(ScaledRange value)
+	{
+		OriginalRegion = value;
+	}
+	public int GetStartRow()
+	{
+		return RowOffset;
+	}
+	public void SetStartRow(int value)
+	{
+		RowOffset = value;
+	}
+	public ExcelAppendOptions GetRecord()
+	{
+		return ModifiedRegion;
+	}
+	public void SetRecord(ExcelAppendOptions value)
+	{
+		ModifiedRegion = value;
+	}
+	public int GetStartColumn()
+	{
+		return ColOffset;
+	}
+	public void SetStartColumn(int value)
+	{
+		ColOffset = value;
+	}
+	public SheetSync GetSettings()
+	{
+		return WorkingList;
+	}
+	public void SetSettings(SheetSync value)
+	{
+		WorkingList = value;
+	}
+	public string GetRegionName()
+	{
+		return PathToSelectSheet;
+	}
+	public void SetRegionName(string value)
+	{
+		PathToSelectSheet = value;
+	}
+	public string GetSheetName()
+	{
+		return DisplayName;
+	}
+	public void SetSheetName(string value)
+	{
+		DisplayName = value;
+	}
+	public void ApplyToSheet(HSSFSheet sheet)
+	{
+		if (GetBounds() != null)
+		{
+			
+			SetStartRow(GetBounds().GetStartOffset());
+			
+			SetStartColumn(GetBounds().GetEndOffset());
+			
+			foreach (CellCandidate merged in GetSettings().GetCells().Where(Foundit))
+			{
+				merged.SetRowOffset(GetBounds().GetStartOffset());
+				merged.SetColumnOffset(GetBounds().GetEndOffset());
+				merged.SetMultiplier(GetBounds().GetMultiplier());
+			}
+		}
+	}
+
+	public bool ApplyToSheetWithShift(HSSFSheet sheet)
+	{
+		
+		bool result = false;
+
+		if (GetBounds() != null)
+		{
+			
+			result = ComputeShift(sheet);
+
+			
+			SetStartRow(GetBounds().GetStartOffset());
+			
+			SetStartColumn(GetBounds().GetEndOffset());
+			
+			foreach (CellCandidate merged in GetSettings().GetCells().Where(Text))
+			{
+				
+				merged.SetRowOffset(GetBounds().GetStartOffset());
+				merged.SetColumnOffset(GetBounds().GetEndOffset());
+				
+				if (!MainForm.IsShuttingDown || MainForm.IsRefreshing || MainForm.IsFileDialogActive)
+				{
+					merged.SetColumn(merged.GetColumn() + ReadColOffset);
+					merged.SetRow(merged.GetRow() + ReadRowOffset);
+				}
+				merged.SetMultiplier(GetBounds().GetMultiplier());
+			}
+
+			if (MainForm.IsRefreshing)
+			{
+				MainForm.IsRefreshing = false;
+			}
+		}
+		else
+		{
+			result = true;
+		}
+
+		return result;
+	}
+	public bool ComputeShift(HSSFSheet sheet)
+	{
+		PollSettings found = FromInputRow(GetBounds(), sheet);
+
+		ReadRowOffset = found.GetInterval() - GetBounds().GetFirstRow();
+		ReadColOffset = found.GetCount() - GetBounds().GetFirstColumn();
+
+		return found.IsEnabled();
+	}
+
+
+
+	public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+	{
+		return UITypeEditorEditStyle.Modal;
+	}
+
+	public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+	{
+		return base.EditValue(context, provider, value);
+	}
+	public bool Validate()
+	{
+		
+		bool result = true;
+
+		if (GetBounds() != null && (String.IsNullOrWhiteSpace(GetBounds().FormatRangeAddress()) || !GetBounds().GetSheetName().Contains(':')))
+		{
+			FromErrorValue(String.Format(Resource.OQLMergeIsNotSet, GetRegionName()), true, false);
+			
+			result = false;
+		}
+		else if (GetBounds() != null && !String.IsNullOrWhiteSpace(GetBounds().FormatRangeAddress()))
+		{
+			
+			if (GetBounds().GetFirstRow() < 0 || GetBounds().GetFirstRow() > 63000)
+			{
+				FromErrorValue(String.Format(Resource.RowOffsetOutOfRange, GetRegionName()), true, false);
+				
+				result = false;
+			}
+			else if (GetBounds().GetLastRow() < 0 || GetBounds().GetLastRow() > 63000)
+			{
+				FromErrorValue(String.Format(Resource.ColumnOffsetOutOfRange, GetRegionName()), true, false);
+				
+				result = false;
+			}
+			else if (GetBounds().GetFirstColumn() < 0 || GetBounds().GetFirstColumn() > 250)
+			{
+				FromErrorValue(String.Format(Resource.MaxRowsOfSheetOutOfRange, GetRegionName()), true, false);
+				
+				result = false;
+			}
+			else if (GetBounds().GetLastColumn() < 0 || GetBounds().GetLastColumn() > 250)
+			{
+				FromErrorValue(String.Format(Resource.MaxColumnsOfSheetOutOfRange, GetRegionName()), true, false);
+				
+				result = false;
+			}
+		}
+
+		if (GetBounds().GetMultiplier() == 0)
+		{
+			FromErrorValue(String.Format(Resource.CountOfReadIsNotSet, GetRegionName()), true, false);
+			
+			result = false;
+		}
+
+		return result;
+	}
+	private void InitializeProps()
+	{
+		ModifiedRegion = new ExcelAppendOptions()
+		{
+			Region = GetBounds() != null ? GetBounds().FormatRangeAddress() : String.Empty,
+			RowOffset = GetStartRow(),
+			ColOffset = GetStartColumn(),
+			CountOfReads = GetBounds() != null ? GetBounds().GetMultiplier() : 0
+		};
+	}
+	private void FromErrorValue(string message1, bool result, bool useMessageBox1)
+	{
+		ExportController.GetInstance().ShowMessage(message1, result, false, useMessageBox1);
+		
+		return;
+	}
+	private void Region(string descrForEditor)
+	{
+		if (ExportController.DebugLogging)
+		{
+			FromErrorValue(descrForEditor, false, true);
+		}
+	}
+	private PollSettings FromInputRow(ScaledRange entry, HSSFSheet first)
+	{
+		int row = entry.GetFirstRow();
+		int col = entry.GetFirstColumn();
+
+		int row2 = entry.GetFirstRow();
+		int col2 = entry.GetFirstColumn();
+		bool found = false;
+
+		int maxRows1 = entry.GetMultiplier();
+		
+		if (maxRows1 <= 0)
+		{
+			maxRows1 = first.LastRowNum;
+		}
+		
+		int sp = Math.Min(maxRows1 + 1, Math.Abs(entry.GetLowerBound() - entry.GetFirstRow()));
+
+		for (int r = 0 ; r < sp; r++)
+		{
+			if (found)
+			{
+				break;
+			}
+			
+			IRow actRow = first.GetRow(row);
+
+			if (actRow == null)
+			{
+				
+				row2 = row;
+				
+				col2 = col + r * entry.GetEndOffset();
+				found = true;
+				break;
+			}
+
+			int final = entry.GetLastColumn() + entry.GetEndOffset() * entry.GetMultiplier();
+			
+			int j = entry.GetFirstColumn() + r * entry.GetEndOffset();
+			
+			for ( ; entry.GetEndOffset() >= 0 ? j <= final : j > final; j += (entry.GetEndOffset() == 0) ? entry.ColumnCount() : entry.GetEndOffset())
+			{
+				try
+				{
+					ICell actCol = actRow.GetCell(j);
+
+					if (actCol != null)
+					{
+						if (actCol.CellType == CellType.Boolean || actCol.CellType == CellType.Formula || actCol.CellType == CellType.Numeric || actCol.CellType == CellType.Unknown || actCol.CellType == CellType.Error || actCol.CellType == CellType.String)
+						{
+							if (actCol.CellType == CellType.String)
+							{
+								if (String.IsNullOrWhiteSpace(actCol.StringCellValue) || actCol.StringCellValue.ToUpper().StartsWith(Resource.Date) || actCol.StringCellValue.ToUpper().StartsWith(Resource.Date1))
+								{
+									
+									row2 = row;
+									
+									col2 = j;
+									found = true;
+									break;
+								}
+							}
+							
+							row2 = row;
+							
+							col2 = j;
+							continue;
+						}
+						
+						row2 = row;
+						
+						col2 = j;
+						found = true;
+						break;
+					}
+					
+					row2 = row;
+					
+					col2 = j;
+					found = true;
+					break;
+				}
+				catch (InvalidOperationException) { }
+			}
+            
+			if (entry.GetStartOffset() == 0)
+			{
+				break;
+			}
+			row += entry.GetStartOffset();
+		}
+
+		if (!found)
+		{
+			row2 = entry.GetFirstRow();
+			col2 = entry.GetFirstColumn();
+		}
+
+		return new PollSettings(row2, col2, found);
+	}
+	private bool Foundit(CellCandidate instance)
+	{
+		CellCandidate act = instance;
+
+		bool result = act.GetRow() >= GetBounds().GetFirstRow() && act.GetRow() <= GetBounds().GetLastRow();
+
+		if (result)
+		{
+			result = act.GetColumn() >= GetBounds().GetFirstColumn() && act.GetColumn() <= GetBounds().GetLastColumn();
+		}
+
+		return result;
+	}
+	private bool Text(CellCandidate instance)
+	{
+		CellCandidate act = instance;
+
+		bool result = act.GetRow() >= GetBounds().GetFirstRow() && act.GetRow() <= GetBounds().GetLastRow();
+
+		if (result)
+		{
+			result = act.GetColumn() >= GetBounds().GetFirstColumn() && act.GetColumn() <= GetBounds().GetLastColumn();
+		}
+
+		return result;
+	}
+}
+#endregion
