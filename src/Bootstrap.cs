@@ -33,6 +33,11 @@ internal static partial class Bootstrap
     }
 
     [STAThread]
+    public static void Main()
+    {
+        Start();
+    }
+
     public static void Start()
     {
         Log(ResourceStrings.abp(-1266326877));
@@ -256,5 +261,11 @@ internal static partial class Bootstrap
     {
         public static Action Handler;
         public static readonly HandlerHolder Instance = new HandlerHolder();
+
+        internal void zb()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+        }
     }
 }

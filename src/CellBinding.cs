@@ -147,28 +147,28 @@ internal sealed class CellBinding
         {
             this.candidate = candidate;
 
-            this.SetAlias(candidate.aez().SheetName());
-            if (candidate.aev() != null && candidate.aev().CellType == CellType.String)
+            this.SetAlias(candidate.GetContext().SheetName());
+            if (candidate.GetCell() != null && candidate.GetCell().CellType == CellType.String)
             {
-                var prefix = candidate.aev().StringCellValue.Split(',')[0] + ResourceStrings.abp(-1266337735);
+                var prefix = candidate.GetCell().StringCellValue.Split(',')[0] + ResourceStrings.abp(-1266337735);
                 prefix = prefix.ToUpper();
                 if (prefix.Contains(ResourceStrings.abp(-1266337743)))
                 {
-                    prefix = candidate.aev().StringCellValue.Split(',')[0];
+                    prefix = candidate.GetCell().StringCellValue.Split(',')[0];
                 }
 
-                if (ConfigKeys.ahf.Contains(prefix))
+                if (ConfigKeys.KnownValues.Contains(prefix))
                 {
                     this.SetGroup(prefix);
-                    this.SetRow(candidate.aev().RowIndex);
-                    this.SetColumn(candidate.aev().ColumnIndex);
+                    this.SetRow(candidate.GetCell().RowIndex);
+                    this.SetColumn(candidate.GetCell().ColumnIndex);
 
-                    if (candidate.aev().CellType == CellType.String)
+                    if (candidate.GetCell().CellType == CellType.String)
                     {
-                        this.SetRawName(candidate.aev().StringCellValue.Substring(candidate.aev().StringCellValue.IndexOf(ResourceStrings.abp(-1266337735)) + 1));
+                        this.SetRawName(candidate.GetCell().StringCellValue.Substring(candidate.GetCell().StringCellValue.IndexOf(ResourceStrings.abp(-1266337735)) + 1));
                     }
 
-                    this.SetMultiple(this.GetGroup() == ConfigKeys.agg);
+                    this.SetMultiple(this.GetGroup() == ConfigKeys.AddressPrefix);
                     this.SetSelected(true);
 
                     return;

@@ -282,6 +282,27 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         this.parameter = parameter;
     }
 
+    public void SetIsVariable(bool isVariable)
+    {
+        this.isVariable = isVariable;
+    }
+
+    /// <summary>
+    /// Bits of the PLC value, 0 without one.
+    /// </summary>
+    public int GetNumberOfBits()
+    {
+        return GetPlcValue() == null ? 0 : GetPlcValue().Type.Size * 8;
+    }
+
+    /// <summary>
+    /// The template cell's reference, such as B3.
+    /// </summary>
+    public string GetDisplayName()
+    {
+        return ColumnLabel() + (GetStartRow() + 1);
+    }
+
     public string GetDataType()
     {
         return dataType;
@@ -308,6 +329,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
     private String cellText;
     private string commandType;
     private bool flag;
+    private bool isVariable;
     private string address;
     private string parameter;
     private string dataType;
@@ -359,7 +381,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         {
             // The text after the key becomes the sheet name in the config, forces a region
             // rebuild, and sets the static default sheet name shared by all sheets.
-            GetContext().GetWorkbook().GetConfig().SetSheetName(expression.Replace(ConfigKeys.ProtocolKey, String.Empty));
+            GetContext().GetWorkbook().GetSettings().SetSheetName(expression.Replace(ConfigKeys.ProtocolKey, String.Empty));
             GetContext().SetNeedsRegionRebuild(true);
             SheetSync.defaultSheetName = GetContext().SheetName();
             context.FindOrCreateVariable(this, ConfigKeys.ProtocolKey, false);
@@ -368,19 +390,19 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         {
             // Convert.ToInt32 throws on non-numeric text and nothing here catches it, so the
             // exception leaves the constructor; the rack branch behaves the same way.
-            GetContext().GetWorkbook().GetConfig().SetSlot(Convert.ToInt32(expression.Replace(ConfigKeys.SlotKey, String.Empty)));
+            GetContext().GetWorkbook().GetSettings().SetSlot(Convert.ToInt32(expression.Replace(ConfigKeys.SlotKey, String.Empty)));
             context.FindOrCreateVariable(this, ConfigKeys.SlotKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.RackKey))
         {
-            GetContext().GetWorkbook().GetConfig().SetRack(Convert.ToInt32(expression.Replace(ConfigKeys.RackKey, String.Empty)));
+            GetContext().GetWorkbook().GetSettings().SetRack(Convert.ToInt32(expression.Replace(ConfigKeys.RackKey, String.Empty)));
             context.FindOrCreateVariable(this, ConfigKeys.RackKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.DeviceTypeKey))
         {
             // The device type text is compared after upper-casing; text that matches nothing
             // selects the fallback type in ParseDeviceType.
-            GetContext().GetWorkbook().GetConfig().SetDeviceType(ParseDeviceType(expression.Replace(ConfigKeys.DeviceTypeKey, String.Empty)));
+            GetContext().GetWorkbook().GetSettings().SetDeviceType(ParseDeviceType(expression.Replace(ConfigKeys.DeviceTypeKey, String.Empty)));
             context.FindOrCreateVariable(this, ConfigKeys.DeviceTypeKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.ExportFolderKey))
@@ -388,7 +410,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             // Reads the original cell text, not the upper-cased expression, so the value keeps its
             // case; the key's length is cut off and surrounding spaces are trimmed.
             string sourceText = cell.StringCellValue.Substring(ConfigKeys.ExportFolderKey.Length).Trim();
-            GetContext().GetWorkbook().GetConfig().SetSourceText(sourceText);
+            GetContext().GetWorkbook().GetSettings().SetSourceText(sourceText);
             context.FindOrCreateVariable(this, ConfigKeys.ExportFolderKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.ReplacementToken))
@@ -396,8 +418,8 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             // The token also comes from the original text; the binding is registered under the
             // token in the config and in the workbook's binding list.
             string token = GetCell().StringCellValue.Substring(ConfigKeys.ReplacementToken.Length).Trim();
-            GetContext().GetWorkbook().GetConfig().AssignBinding(token, this);
-            GetContext().GetWorkbook().AddBinding(this);
+            GetContext().GetWorkbook().GetSettings().AssignBinding(token, this);
+            GetContext().GetWorkbook().ApplySettings(this);
             context.FindOrCreateVariable(this, ConfigKeys.ReplacementToken, false);
         }
         else if (expression.StartsWith(ResourceStrings.GetString(-1266327761)))
@@ -476,19 +498,19 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         {
             // The remainder must be an integer; exactly 1 gives true and any other number gives
             // false. The ValueKey branch below works the same way.
-            GetContext().GetWorkbook().GetConfig().SetAutoStart(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.CellKey, String.Empty)) == 1));
+            GetContext().GetWorkbook().GetSettings().SetAutoStart(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.CellKey, String.Empty)) == 1));
             context.FindOrCreateVariable(this, ConfigKeys.CellKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.ValueKey))
         {
-            GetContext().GetWorkbook().GetConfig().SetIsConnected(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.ValueKey, String.Empty)) == 1));
+            GetContext().GetWorkbook().GetSettings().SetIsConnected(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.ValueKey, String.Empty)) == 1));
             context.FindOrCreateVariable(this, ConfigKeys.ValueKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.SheetKey))
         {
             // Unlike most branches, the remainder here is neither trimmed nor upper-cased, so
             // spaces after the key stay in the value.
-            GetContext().GetWorkbook().GetConfig().SetExportFolder(GetCell().StringCellValue.Substring(ConfigKeys.SheetKey.Length));
+            GetContext().GetWorkbook().GetSettings().SetExportFolder(GetCell().StringCellValue.Substring(ConfigKeys.SheetKey.Length));
             context.FindOrCreateVariable(this, ConfigKeys.SheetKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.EnabledKey))
@@ -497,7 +519,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             // Convert.ToBoolean accepts only true or false in any case; the flag is kept on this
             // instance and copied to the config.
             SetFlag(Convert.ToBoolean(enabledText));
-            GetContext().GetWorkbook().GetConfig().SetEnabled(GetFlag());
+            GetContext().GetWorkbook().GetSettings().SetEnabled(GetFlag());
             context.FindOrCreateVariable(this, ConfigKeys.EnabledKey, true);
         }
         else if (expression.StartsWith(ConfigKeys.DefaultValue))
@@ -509,14 +531,14 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             {
                 timeout = Convert.ToInt32(timeoutText);
             }
-            GetContext().GetWorkbook().GetConfig().SetTimeout(timeout);
+            GetContext().GetWorkbook().GetSettings().SetTimeout(timeout);
             context.FindOrCreateVariable(this, ConfigKeys.DefaultValue, true);
         }
         else if (expression.StartsWith(ConfigKeys.ColumnKey))
         {
             if (GetContext().GetRegions() == null)
             {
-                GetContext().ApplyTupleUpdates(new List<MergeRegionEditor>());
+                GetContext().SetRegions(new List<MergeRegionEditor>());
             }
 
             // Reads the original text so the region name and first field keep their case.
@@ -578,17 +600,17 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
                     // is created on first use.
                     GetContext().GetRegions().Add(region);
 
-                    if (GetContext().GetWorkbook().GetMergeRegions() == null)
-                        GetContext().GetWorkbook().SetMergeRegions(new List<MergeRegionEditor>());
-                    GetContext().GetWorkbook().GetMergeRegions().Add(region);
+                    if (GetContext().GetWorkbook().GetRegionItems() == null)
+                        GetContext().GetWorkbook().SetRegionItems(new List<MergeRegionEditor>());
+                    GetContext().GetWorkbook().GetRegionItems().Add(region);
 
-                    context.FindOrCreateVariable(this, ConfigKeys.ColumnKey, false).SetRegionName(name);
+                    context.FindOrCreateVariable(this, ConfigKeys.ColumnKey, false).SetDescription(name);
                 }
                 else
                 {
                     // A definition without four fields still registers the cell with its region
                     // name but adds no region.
-                    context.FindOrCreateVariable(this, ConfigKeys.ColumnKey, false).SetRegionName(name);
+                    context.FindOrCreateVariable(this, ConfigKeys.ColumnKey, false).SetDescription(name);
                 }
             }
         }
@@ -968,7 +990,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
                         // unchanged.
                         if (GetRowStep() != 0 || GetColumnStep() != 0)
                         {
-                            CopyFormula(GetContext().GetWorkbook().GetHssfWorkbook(), GetContext().GetWorkbookSheet(), (HSSFCell)GetCell(), (HSSFCell)target);
+                            CopyFormula(GetContext().GetWorkbook().GetOutputWorkbook(), GetContext().GetWorkbookSheet(), (HSSFCell)GetCell(), (HSSFCell)target);
                         }
                         else
                             target.SetCellFormula(GetCell().CellFormula);

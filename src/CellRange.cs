@@ -59,6 +59,10 @@ public abstract class CellRange
         }
     }
 
+    internal CellRange()
+    {
+    }
+
     internal CellRange(int firstRow, int lastRow, int firstColumn, int lastColumn, int startOffset, int endOffset)
     {
         this.lastColumn = lastColumn;

@@ -183,7 +183,7 @@ internal sealed class ConfigKeys
             {
                 if (!this.GetBinding().ReadValue(value))
                 {
-                    this.GetBinding().GetContext().GetSettings().aro(true);
+                    this.GetBinding().GetContext().GetSettings().SetActive(true);
                 }
                 else
                 {
@@ -271,6 +271,14 @@ internal sealed class ConfigKeys
     {
         this.valueText = value;
         this.ApplyValue(value);
+    }
+
+    /// <summary>
+    /// The PLC connection as it is shown in messages.
+    /// </summary>
+    public string GetDisplayName()
+    {
+        return string.Format("{0} ({1}, rack {2}, slot {3})", this.sheetName, this.deviceType, this.slot, this.rack);
     }
 
     private void MarkDirty()

@@ -74,7 +74,7 @@ internal sealed class ExcelOutputSettings
 		{
 			if (this.exporter != null)
 			{
-				this.plcAddressOfFileName = this.exporter.Workbook().FileNameSettings().GetPlcFileNameAddress();
+				this.plcAddressOfFileName = this.exporter.Workbook().GetSettings().GetAddress();
 			}
 			return this.plcAddressOfFileName;
 		}
@@ -84,8 +84,8 @@ internal sealed class ExcelOutputSettings
 			{
 				if (this.exporter != null)
 				{
-					this.exporter.Workbook().FileNameSettings().SetPlcFileNameAddress(value);
-					this.destinationFileName = this.exporter.Workbook().FileNameSettings().GetPlcFileNameAddress();
+					this.exporter.Workbook().GetSettings().SetAddress(value);
+					this.destinationFileName = this.exporter.Workbook().GetSettings().GetAddress();
 				}
 				else
 				{
@@ -106,7 +106,7 @@ internal sealed class ExcelOutputSettings
 		{
 			if (this.exporter != null)
 			{
-				this.destinationFileName = this.exporter.Workbook().FileNameSettings().GetFileName();
+				this.destinationFileName = this.exporter.Workbook().GetSettings().GetValueText();
 			}
 			return this.destinationFileName;
 		}
@@ -115,8 +115,8 @@ internal sealed class ExcelOutputSettings
 			if (this.exporter != null)
 			{
 				MainForm.IsUpdatingView = true;
-				this.exporter.Workbook().FileNameSettings().SetFileName(value);
-				this.destinationFileName = this.exporter.Workbook().FileNameSettings().GetFileName();
+				this.exporter.Workbook().GetSettings().SetValueText(value);
+				this.destinationFileName = this.exporter.Workbook().GetSettings().GetValueText();
 				this.PlcAddressOfFileName = this.PlcAddressOfFileName;
 				MainForm.IsUpdatingView = false;
 			}
@@ -462,7 +462,7 @@ internal sealed class ExcelOutputSettings
 		bool result = false;
 		foreach (SheetSync current in this.exporter.Workbook().GetSheets())
 		{
-			if (current.GetSettings().IsActive())
+			if (current.GetSettings().GetActive())
 			{
 				result = true;
 				break;

@@ -131,10 +131,10 @@ internal sealed class ExportController
 
                 if (!string.IsNullOrWhiteSpace(outputSettings.DestinationFileName))
                 {
-                    if (outputSettings.DestinationFileName.ToUpper().StartsWith(ConfigKeys.agg.ToUpper()))
+                    if (outputSettings.DestinationFileName.ToUpper().StartsWith(ConfigKeys.AddressPrefix.ToUpper()))
                     {
                         // that means there is a PLC address that represents the output file name...
-                        hotfolder.Workbook().GetSettings().aia(outputSettings.DestinationFileName);
+                        hotfolder.Workbook().GetSettings().SetValueText(outputSettings.DestinationFileName);
 
                         outputSettings.PlcAddressOfFileName = outputSettings.PlcAddressOfFileName;
                     }
@@ -318,7 +318,7 @@ internal sealed class ExportController
         {
             if (hf.CurrentSettings() == null)
             {
-                hf.akc(new ExcelOutputSettings(hf));
+                hf.SetCurrentSettings(new ExcelOutputSettings(hf));
             }
             if (refreshPending)
             {
@@ -355,7 +355,7 @@ internal sealed class ExportController
         {
             foreach (CellBinding prop in v.GetVariableBindings())
             {
-                if (prop.IsSelected() && prop.GetGroup() == ConfigKeys.agh)
+                if (prop.IsSelected() && prop.GetGroup() == ConfigKeys.ProtocolKey)
                 {
                     SheetSync.defaultSheetName = v.SheetName();
                     break;
@@ -572,7 +572,7 @@ internal sealed class ExportController
             activeSettings.PlcAddressOfFileName = string.Empty;
             if (!string.IsNullOrWhiteSpace(path))
             {
-                CellCandidate.adr.Clear();
+                CellCandidate.errorMessages.Clear();
 
                 loadPending = true;
 
@@ -635,7 +635,7 @@ internal sealed class ExportController
 
             if (hotfolder != null && hotfolder.CurrentSettings() == null)
             {
-                hotfolder.akc(new ExcelOutputSettings(hotfolder));
+                hotfolder.SetCurrentSettings(new ExcelOutputSettings(hotfolder));
             }
 
             hotfolder.Workbook().SetKeepSourceFormat(true);
@@ -684,8 +684,8 @@ internal sealed class ExportController
     public void AddJob()
     {
         var hotfolder = new PlcExcelExporter();
-        hotfolder.akc(new ExcelOutputSettings());
-        hotfolder.akc(jobs.Count());
+        hotfolder.SetCurrentSettings(new ExcelOutputSettings());
+        hotfolder.SetSessionId(jobs.Count());
         jobs.Add(hotfolder);
         view.SetViewSource(hotfolder);
     }
@@ -812,26 +812,26 @@ internal sealed class ExportController
             sheet = hotfolder.Workbook().AddSheet(SheetSync.defaultSheetName, false);
         }
 
-        sheet.SetVariableValue(ConfigKeys.agh, outputSettings.PlcIPAddress);
-        sheet.SetVariableValue(ConfigKeys.agi, outputSettings.Rack.ToString());
-        sheet.SetVariableValue(ConfigKeys.agj, outputSettings.Slot.ToString());
-        sheet.SetVariableValue(ConfigKeys.agr, outputSettings.OutputFormat);
-        sheet.SetVariableValue(ConfigKeys.agk, outputSettings.PLCDeviceType.ToString());
+        sheet.SetVariableValue(ConfigKeys.ProtocolKey, outputSettings.PlcIPAddress);
+        sheet.SetVariableValue(ConfigKeys.SlotKey, outputSettings.Rack.ToString());
+        sheet.SetVariableValue(ConfigKeys.RackKey, outputSettings.Slot.ToString());
+        sheet.SetVariableValue(ConfigKeys.SheetKey, outputSettings.OutputFormat);
+        sheet.SetVariableValue(ConfigKeys.DeviceTypeKey, outputSettings.PLCDeviceType.ToString());
 
         if (!string.IsNullOrWhiteSpace(outputSettings.PlcAddressOfFileName))
         {
-            sheet.SetVariableValue(ConfigKeys.agq, outputSettings.PlcAddressOfFileName);
+            sheet.SetVariableValue(ConfigKeys.ReplacementToken, outputSettings.PlcAddressOfFileName);
         }
         else
         {
-            sheet.SetVariableValue(ConfigKeys.agq, outputSettings.DestinationFileName);
+            sheet.SetVariableValue(ConfigKeys.ReplacementToken, outputSettings.DestinationFileName);
         }
 
-        sheet.SetVariableValue(ConfigKeys.agp, outputSettings.DestinationPath);
-        sheet.SetVariableValue(ConfigKeys.ags, (outputSettings.OverrideExistingFile ? 1 : 0).ToString());
-        sheet.SetVariableValue(ConfigKeys.agv, (outputSettings.AppendTriggerdSheetNames ? 1 : 0).ToString());
+        sheet.SetVariableValue(ConfigKeys.ExportFolderKey, outputSettings.DestinationPath);
+        sheet.SetVariableValue(ConfigKeys.CellKey, (outputSettings.OverrideExistingFile ? 1 : 0).ToString());
+        sheet.SetVariableValue(ConfigKeys.ValueKey, (outputSettings.AppendTriggerdSheetNames ? 1 : 0).ToString());
 
-        sheet.SetVariableValue(ConfigKeys.agz, outputSettings.MaxCountOfFiles.ToString());
+        sheet.SetVariableValue(ConfigKeys.DefaultValue, outputSettings.MaxCountOfFiles.ToString());
 
         hotfolder.Workbook().GetSheets().ForEach(o => o.SetRowSyncPending(true));
 
@@ -868,7 +868,7 @@ internal sealed class ExportController
             rows += sheet.GetFilteredCells().Count;
         }
 
-        da.aki(rows);
+        da.SetRowCount(rows);
 
         da.CurrentSettings().Autostart = AppSettings.Autostart;
 

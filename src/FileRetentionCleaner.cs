@@ -216,5 +216,23 @@ internal sealed partial class FileRetentionCleaner
         /// Shared instance.
         /// </summary>
         public static readonly SortCache Instance = new SortCache();
+
+        public DateTime GetOrderDate(FileInfo file)
+        {
+            return file.LastWriteTime;
+        }
+
+        public string GetOrderName(FileInfo file)
+        {
+            return file.Name;
+        }
+
+        /// <summary>
+        /// A pattern such as *.xls also finds *.xlsx files; only .xls files are counted.
+        /// </summary>
+        public bool IsIncluded(FileInfo file)
+        {
+            return string.Equals(file.Extension, ".xls", StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

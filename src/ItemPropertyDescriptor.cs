@@ -62,7 +62,7 @@ internal sealed class ItemPropertyDescriptor : PropertyDescriptor
                 if (owner.Count > 0)
                     c = owner[cellNum];
 
-                strDisplayName = $"Byte @ 0x{(c == null || c.GetOutputAddress() == null ? string.Empty : c.GetOutputAddress().Type.Address.ToString())}";
+                strDisplayName = $"Byte @ 0x{(c == null || c.GetPlcValue() == null ? string.Empty : c.GetPlcValue().Type.Address.ToString())}";
 
                 return GetCachedDisplayName();
             }
@@ -77,7 +77,7 @@ internal sealed class ItemPropertyDescriptor : PropertyDescriptor
 
                 sb.Append(cell.ToString());
                 sb.Append(" @ ");
-                sb.Append(cell.GetOutputAddress() != null ? cell.GetOutputAddress().Type.FrameworkType.ToString() : string.Empty);
+                sb.Append(cell.GetPlcValue() != null ? cell.GetPlcValue().Type.FrameworkType.ToString() : string.Empty);
                 sb.Append(" ");
                 sb.Append(cell.GetAddress());
                 sb.Append("+");

@@ -8,6 +8,11 @@ using Lorvirix.Globalization;
 [AttributeUsage(AttributeTargets.All)]
 internal sealed class LocalizedCategoryAttribute : System.ComponentModel.CategoryAttribute
 {
+    public LocalizedCategoryAttribute(string category)
+        : base(category)
+    {
+    }
+
     protected override string GetLocalizedString(string value)
     {
         return LocalizationManager.Localize(value);

@@ -71,9 +71,9 @@ sealed class MainForm: LorvirixView, ISheetHost
 		if (templateTree.SelectedNode != null)
 		{
 			if (templateTree.SelectedNode.Tag.GetType() == typeof(PlcExcelExporter))
-				template = ((PlcExcelExporter)templateTree.SelectedNode.Tag).CurrentSettings.TemplateFilePath;
+				template = ((PlcExcelExporter)templateTree.SelectedNode.Tag).CurrentSettings().TemplateFilePath;
 			else if (templateTree.SelectedNode.Tag.GetType() == typeof(SheetSync))
-				template = ((SheetSync)templateTree.SelectedNode.Tag).GetWorkbook().GetExporter().CurrentSettings.TemplateFilePath;
+				template = ((SheetSync)templateTree.SelectedNode.Tag).GetWorkbook().GetExportProfile().CurrentSettings().TemplateFilePath;
 		}
 		return template;
 	}
@@ -200,12 +200,12 @@ sealed class MainForm: LorvirixView, ISheetHost
 			if (templateTree.SelectedNode.Tag.GetType() == typeof(PlcExcelExporter))
 				config = (PlcExcelExporter)templateTree.SelectedNode.Tag;
 			else if (templateTree.SelectedNode.Tag.GetType() == typeof(SheetSync))
-				config = ((SheetSync)templateTree.SelectedNode.Tag).GetWorkbook().GetExporter();
+				config = ((SheetSync)templateTree.SelectedNode.Tag).GetWorkbook().GetExportProfile();
 
 			if(v == PlcExcelExporter.WorkingMode.AppendSheet)
-				config.CurrentSettings.OverrideExistingFile = true;
-			else if (v == PlcExcelExporter.WorkingMode.CreateNewFile)
-				config.CurrentSettings.OverrideExistingFile = false;
+				config.CurrentSettings().OverrideExistingFile = true;
+			else if (v == PlcExcelExporter.WorkingMode.CopySheet)
+				config.CurrentSettings().OverrideExistingFile = false;
 			else
 				throw new ArgumentException(global::S7ToExcel.Resources.UI.GUI_InvalidParamterException_Msg, global::S7ToExcel.Resources.UI.GUI_InvalidParamterException_Param);
 		}
@@ -221,7 +221,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 
 	public PlcExcelExporter GetViewAt(int projectid)
 	{
-		return (from p in this.projects where p.SessionId == projectid select p).FirstOrDefault();
+		return (from p in this.projects where p.SessionId() == projectid select p).FirstOrDefault();
 	}
 
 	public bool IsLocked()
@@ -267,7 +267,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 
 	public void SetViewSource(PlcExcelExporter value)
 	{
-		PlcExcelExporter config = (from p in this.projects where p.SessionId == value.SessionId select p).FirstOrDefault();
+		PlcExcelExporter config = (from p in this.projects where p.SessionId() == value.SessionId() select p).FirstOrDefault();
 		if (config != null)
 		{
 			this.projects.Remove(config);
@@ -280,14 +280,14 @@ sealed class MainForm: LorvirixView, ISheetHost
 		this.projects.Add(value);
 
 		TreeNode node = new TreeNode(value.ToString());
-		node.ImageKey = value.SessionId.ToString();
+		node.ImageKey = value.SessionId().ToString();
 		node.Tag = value;
 		node.Text = value.ToString();
 		node.ExpandAll();
 
-		if (value.Workbook != null)
+		if (value.Workbook() != null)
 		{
-			foreach (SheetSync column in value.Workbook.GetSheets())
+			foreach (SheetSync column in value.Workbook().GetSheets())
 			{
 				if (!column.GetRowSyncPending())
 				{
@@ -327,9 +327,9 @@ sealed class MainForm: LorvirixView, ISheetHost
 		if (this.templateTree.SelectedNode != null)
 		{
 			if (templateTree.SelectedNode.Tag.GetType() == typeof(PlcExcelExporter))
-				id = ((PlcExcelExporter)templateTree.SelectedNode.Tag).SessionId;
+				id = ((PlcExcelExporter)templateTree.SelectedNode.Tag).SessionId();
 			else if (templateTree.SelectedNode.Tag.GetType() == typeof(SheetSync))
-				id = ((SheetSync)templateTree.SelectedNode.Tag).GetWorkbook().GetExporter().SessionId;
+				id = ((SheetSync)templateTree.SelectedNode.Tag).GetWorkbook().GetExportProfile().SessionId();
 		}
 		return id;
 	}
@@ -341,10 +341,10 @@ sealed class MainForm: LorvirixView, ISheetHost
 		int projectID = GetSelectedProjectId();
 		if (projectID >= 0)
 		{
-			PlcExcelExporter project = (from p in this.projects where p.SessionId == projectID select p).FirstOrDefault();
-			if (project != null && project.CurrentSettings != null)
+			PlcExcelExporter project = (from p in this.projects where p.SessionId() == projectID select p).FirstOrDefault();
+			if (project != null && project.CurrentSettings() != null)
 			{
-				controller.LoadTemplate(project.CurrentSettings.TemplateFilePath, projectID);
+				controller.LoadTemplate(project.CurrentSettings().TemplateFilePath, projectID);
 			}
 		}
 		SetTextWithFlag(global::S7ToExcel.Resources.UI.PLC_Polling, false);
@@ -421,7 +421,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 			if (e.Node.Tag.GetType() == typeof(PlcExcelExporter))
 			{
 				PlcExcelExporter value = (PlcExcelExporter)e.Node.Tag;
-				propertyGrid.SelectedObject = value.CurrentSettings;
+				propertyGrid.SelectedObject = value.CurrentSettings();
 				composeButton.Enabled = false;
 			}
 			else if (e.Node.Tag.GetType() == typeof(SheetSync))
@@ -460,10 +460,10 @@ sealed class MainForm: LorvirixView, ISheetHost
 				PlcExcelExporter config = (from p in this.projects where IsSelectedProject(p) select p).FirstOrDefault();
 				if (config != null)
 				{
-					if (config.CurrentSettings.WorkingMode == PlcExcelExporter.WorkingMode.AppendSheet)
-						config.CurrentSettings.OverrideExistingFile = true;
+					if (config.CurrentSettings().WorkingMode == PlcExcelExporter.WorkingMode.AppendSheet)
+						config.CurrentSettings().OverrideExistingFile = true;
 					else
-						config.CurrentSettings.OverrideExistingFile = false;
+						config.CurrentSettings().OverrideExistingFile = false;
 				}
 			}
 		}
@@ -523,7 +523,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 		if(fileinfo.Extension != ".xml")
 		{
 			SetTextWithFlag(global::S7ToExcel.Resources.UI.XMLFileNameStructure, true);
-			projects[0].CurrentSettings.TemplateFilePath = "XmlTemplate";
+			projects[0].CurrentSettings().TemplateFilePath = "XmlTemplate";
 			return;
 		}
 		controller.LoadTemplate(path, projectid);
@@ -1721,6 +1721,6 @@ sealed class MainForm: LorvirixView, ISheetHost
 
 	private bool IsSelectedProject(PlcExcelExporter val)
 	{
-		return val.SessionId == GetSelectedProjectId();
+		return val.SessionId() == GetSelectedProjectId();
 	}
 }

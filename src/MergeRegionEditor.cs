@@ -126,9 +126,9 @@ sealed class MergeRegionEditor : UITypeEditor
 			
 			foreach (CellCandidate merged in GetSettings().GetCells().Where(Foundit))
 			{
-				merged.SetRowOffset(GetBounds().GetStartOffset());
-				merged.SetColumnOffset(GetBounds().GetEndOffset());
-				merged.SetMultiplier(GetBounds().GetMultiplier());
+				merged.SetRowStep(GetBounds().GetStartOffset());
+				merged.SetColumnStep(GetBounds().GetEndOffset());
+				merged.SetRepeatCount(GetBounds().GetMultiplier());
 			}
 		}
 	}
@@ -151,15 +151,15 @@ sealed class MergeRegionEditor : UITypeEditor
 			foreach (CellCandidate merged in GetSettings().GetCells().Where(Text))
 			{
 				
-				merged.SetRowOffset(GetBounds().GetStartOffset());
-				merged.SetColumnOffset(GetBounds().GetEndOffset());
+				merged.SetRowStep(GetBounds().GetStartOffset());
+				merged.SetColumnStep(GetBounds().GetEndOffset());
 				
 				if (!MainForm.IsShuttingDown || MainForm.IsRefreshing || MainForm.IsFileDialogActive)
 				{
-					merged.SetColumn(merged.GetColumn() + ReadColOffset);
-					merged.SetRow(merged.GetRow() + ReadRowOffset);
+					merged.SetCurrentColumn(merged.GetCurrentColumn() + ReadColOffset);
+					merged.SetCurrentRow(merged.GetCurrentRow() + ReadRowOffset);
 				}
-				merged.SetMultiplier(GetBounds().GetMultiplier());
+				merged.SetRepeatCount(GetBounds().GetMultiplier());
 			}
 
 			if (MainForm.IsRefreshing)
@@ -372,11 +372,11 @@ sealed class MergeRegionEditor : UITypeEditor
 	{
 		CellCandidate act = instance;
 
-		bool result = act.GetRow() >= GetBounds().GetFirstRow() && act.GetRow() <= GetBounds().GetLastRow();
+		bool result = act.GetCurrentRow() >= GetBounds().GetFirstRow() && act.GetCurrentRow() <= GetBounds().GetLastRow();
 
 		if (result)
 		{
-			result = act.GetColumn() >= GetBounds().GetFirstColumn() && act.GetColumn() <= GetBounds().GetLastColumn();
+			result = act.GetCurrentColumn() >= GetBounds().GetFirstColumn() && act.GetCurrentColumn() <= GetBounds().GetLastColumn();
 		}
 
 		return result;
@@ -385,11 +385,11 @@ sealed class MergeRegionEditor : UITypeEditor
 	{
 		CellCandidate act = instance;
 
-		bool result = act.GetRow() >= GetBounds().GetFirstRow() && act.GetRow() <= GetBounds().GetLastRow();
+		bool result = act.GetCurrentRow() >= GetBounds().GetFirstRow() && act.GetCurrentRow() <= GetBounds().GetLastRow();
 
 		if (result)
 		{
-			result = act.GetColumn() >= GetBounds().GetFirstColumn() && act.GetColumn() <= GetBounds().GetLastColumn();
+			result = act.GetCurrentColumn() >= GetBounds().GetFirstColumn() && act.GetCurrentColumn() <= GetBounds().GetLastColumn();
 		}
 
 		return result;

@@ -10,6 +10,7 @@ using global::Lorvirix;
 using global::System.Text.RegularExpressions;
 using global::System.Xml.Linq;
 using global::Lorvirix.Globalization;
+using global::Lorvirix.S7ToExcel;
 
 internal sealed partial class PlcExcelExporter
 {
@@ -167,11 +168,11 @@ internal sealed partial class PlcExcelExporter
 	{
 		var e = Workbook().GetSettings();
 
-		if (string.IsNullOrWhiteSpace(e.ahw()))
+		if (string.IsNullOrWhiteSpace(e.GetSourceText()))
 		{
-			e.ahq(new FileInfo(templatePath).Directory.FullName);
+			e.SetSourceText(new FileInfo(templatePath).Directory.FullName);
 		}
-		return e.ahw();
+		return e.GetSourceText();
 	}
 	/// <summary>
 	/// Sets the directory.
@@ -181,7 +182,7 @@ internal sealed partial class PlcExcelExporter
 
 	public void SetOutputPath(string path)
 	{
-		Workbook().GetSettings().ahq(path);
+		Workbook().GetSettings().SetSourceText(path);
 	}
 
 	public bool AnySheetMatches()
@@ -268,25 +269,25 @@ internal sealed partial class PlcExcelExporter
 
 	public void ApplyExportSettings()
 	{
-		Workbook().GetSettings().ahw(ExportController.AppSettings.Autostart);
+		Workbook().GetSettings().SetEnabled(ExportController.AppSettings.Autostart);
 
 		var workerDir = Workbook().GetSettings();
 
-		CurrentSettings().DestinationFileName = workerDir.aia();
-		CurrentSettings().DestinationPath = workerDir.ahw();
-		CurrentSettings().WorkingMode = workerDir.aib();
-		CurrentSettings().OutputFormat = workerDir.aic();
-		CurrentSettings().OverrideExistingFile = workerDir.ahy();
-		CurrentSettings().PlcAddressOfFileName = workerDir.ahz();
-		CurrentSettings().PLCDeviceType = workerDir.ahu();
-		CurrentSettings().PlcIPAddress = workerDir.ahq();
-		CurrentSettings().Rack = workerDir.ahs();
-		CurrentSettings().Slot = workerDir.aht();
+		CurrentSettings().DestinationFileName = workerDir.GetValueText();
+		CurrentSettings().DestinationPath = workerDir.GetSourceText();
+		CurrentSettings().WorkingMode = workerDir.GetWorkingMode();
+		CurrentSettings().OutputFormat = workerDir.GetExportFolder();
+		CurrentSettings().OverrideExistingFile = workerDir.GetAutoStart();
+		CurrentSettings().PlcAddressOfFileName = workerDir.GetAddress();
+		CurrentSettings().PLCDeviceType = workerDir.GetDeviceType();
+		CurrentSettings().PlcIPAddress = workerDir.GetSheetName();
+		CurrentSettings().Rack = workerDir.GetSlot();
+		CurrentSettings().Slot = workerDir.GetRack();
 		CurrentSettings().TemplateFilePath = templatePath;
-		CurrentSettings().Autostart = workerDir.aid();
+		CurrentSettings().Autostart = workerDir.GetEnabled();
 		CurrentSettings().WriteInterval = 10000;
-		CurrentSettings().MaxCountOfFiles = workerDir.aie();
-		CurrentSettings().AppendTriggerdSheetNames = workerDir.ahx();
+		CurrentSettings().MaxCountOfFiles = workerDir.GetTimeout();
+		CurrentSettings().AppendTriggerdSheetNames = workerDir.GetIsConnected();
 
 		if (CurrentSettings().WorkingMode == WorkingMode.AppendSheet)
 			CurrentSettings().OverrideExistingFile = true;
@@ -574,7 +575,7 @@ internal sealed partial class PlcExcelExporter
 
 		try
 		{
-			usedSp = request.rs().Select(DelegateCache.SheetSelector ?? (DelegateCache.SheetSelector = DelegateCache.Instance.alh));
+			usedSp = request.GetSections().Select(DelegateCache.SheetSelector ?? (DelegateCache.SheetSelector = DelegateCache.Instance.alh));
 
 			destFilename = AppendSheetNames(destFilename, usedSp, CurrentSettings().AppendTriggerdSheetNames, CurrentSettings().OutputFormat);
 
@@ -632,7 +633,7 @@ internal sealed partial class PlcExcelExporter
 			}
 
 			//write cells
-			foreach (var tmp in request.rs())
+			foreach (var tmp in request.GetSections())
 			{
 				tmp.Item1.ApplyTupleUpdates(tmp.Item2);
 			}
@@ -663,9 +664,9 @@ internal sealed partial class PlcExcelExporter
 		}
 		catch (Exception error)
 		{
-			lock (CellCandidate.adq)
+			lock (CellCandidate.syncLock)
 			{
-				CellCandidate.adr.Add(string.Concat(ResourceStrings.abp(-1266326162), error.Message));
+				CellCandidate.errorMessages.Add(string.Concat(ResourceStrings.abp(-1266326162), error.Message));
 			}
 
 			controller.ShowMessage(string.Concat(ResourceStrings.abp(-1266326162), error.Message), true, false, false);
@@ -765,7 +766,7 @@ internal sealed partial class PlcExcelExporter
 
 	private void ScheduleFileNameRefresh()
 	{
-		if (Workbook().GetSettingsCopy() != null && Workbook().GetSettingsCopy().afa() != null)
+		if (Workbook().GetSettingsCopy() != null && Workbook().GetSettingsCopy().GetPlcValue() != null)
 		{
 			Action askBack = UpdateFileNameSettings;
 			controller.RunOnView(askBack);
@@ -1072,7 +1073,7 @@ internal sealed partial class PlcExcelExporter
 			{
 				var wd = Workbook().GetSettings();
 
-				return CreateConnection(wd.ahq(), wd.ahu(), wd.ahs(), wd.aht());
+				return CreateConnection(wd.GetSheetName(), wd.GetDeviceType(), wd.GetSlot(), wd.GetRack());
 			}
 		}
 
@@ -1113,8 +1114,8 @@ internal sealed partial class PlcExcelExporter
 
 	private void UpdateFileNameSettings()
 	{
-		CurrentSettings().DestinationFileName = Workbook().GetSettings().aia();
-		CurrentSettings().PlcAddressOfFileName = Workbook().GetSettingsCopy().aeu().Replace(ConfigKeys.agq, string.Empty);
+		CurrentSettings().DestinationFileName = Workbook().GetSettings().GetValueText();
+		CurrentSettings().PlcAddressOfFileName = Workbook().GetSettingsCopy().GetCellText().Replace(ConfigKeys.ReplacementToken, string.Empty);
 	}
 
 	private void ApplyStylesRotate(SheetSync sheet)
@@ -1130,6 +1131,36 @@ internal sealed partial class PlcExcelExporter
 		public static Func<Tuple<SheetSync, List<Tuple<object, string, CellCandidate>>>, SheetSync> SheetSelector;
 		public static Action<SheetSync> SheetFinalizeAction;
 		public static readonly DelegateCache Instance = new DelegateCache();
+
+		/// <summary>
+		/// The repeat region of the sheet is full.
+		/// </summary>
+		public bool alh(SheetSync sheet)
+		{
+			return sheet.isDesignHidden;
+		}
+
+		public SheetSync alh(Tuple<SheetSync, List<Tuple<object, string, CellCandidate>>> section)
+		{
+			return section.Item1;
+		}
+
+		/// <summary>
+		/// Starts the sheet in a new file.
+		/// </summary>
+		public void ali(SheetSync sheet)
+		{
+			sheet.isDesignHidden = false;
+			sheet.ReapplyCellPositions();
+		}
+
+		/// <summary>
+		/// Continues the sheet's regions after the rows the file already holds.
+		/// </summary>
+		public void alj(SheetSync sheet)
+		{
+			sheet.RefreshRegionBindings();
+		}
 	}
 
 	public enum WorkingMode

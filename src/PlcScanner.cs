@@ -151,8 +151,8 @@ internal sealed class PlcScanner {
 		} else {
 			_allS7Items.Clear();
 		}
-		if (_sucFail != null && _sucFail.GetLnkVal() != null) {
-			_allS7Items.Add(_sucFail.GetLnkVal());
+		if (_sucFail != null && _sucFail.GetPlcValue() != null) {
+			_allS7Items.Add(_sucFail.GetPlcValue());
 		}
 		foreach (PlcSubscription itemObject in _myLogitems) {
 			if (itemObject.GetMode() == PlcSubscription.Mode.Inactive) { continue; }
@@ -188,7 +188,7 @@ internal sealed class PlcScanner {
 				_suspend = false;
 				return;
 			}
-			_myLogitems.ForEach(ic => ic.ResetAcknowledgeBit());
+			_myLogitems.ForEach(ic => ic.OnTick());
 
 			// Einlesen der S7-Werte aller Spalten.
 			c = new List<Tuple<SheetSync, List<Tuple<object, string, CellCandidate>>>>();
@@ -200,12 +200,12 @@ internal sealed class PlcScanner {
 				SheetSync column = item.GetTag();
 				if (column.GetFilteredCells() != null && column.GetFilteredCells().Count > 0) {
 					// Einlesen aller S7-Werte einer Spalte.
-					_plcDeviceConnection.ReadValues(column.GetFilteredCells().Select(userDataSeriesItem => userDataSeriesItem.GetLnkVal()));
+					_plcDeviceConnection.ReadValues(column.GetFilteredCells().Select(userDataSeriesItem => userDataSeriesItem.GetPlcValue()));
 
 					// Daten für den Export zusammenstellen.
 					var ri = new List<Tuple<object, string, CellCandidate>>();
 					foreach (CellCandidate userDataSeriesItem in column.GetFilteredCells()) {
-						IPlcValue value = userDataSeriesItem.GetLnkVal();
+						IPlcValue value = userDataSeriesItem.GetPlcValue();
 						object o1 = value.Value;
 						string o2 = null;
 						if ((value.Status.Code != 0)) {
@@ -269,7 +269,7 @@ internal sealed class PlcScanner {
 			if (!(_logEntries.TryDequeue(out e))) {
 				throw new InvalidOperationException();
 			}
-			if ((e.GetColumns() != null)) {
+			if ((e.GetSections() != null)) {
 				_triggerMonitor.ExportOnce(e);
 			} else {
 				break; // Signalisieren des Endes

@@ -53,6 +53,11 @@ internal class PlcSubscription : IEquatable<PlcSubscription>
         this.hasAcknowledge = ((object)this.acknowledgeFlag != null);
     }
 
+    public PlcSubscription(IPlcValue value, object lastValue, string name, SheetSync tag, PlcBoolean acknowledgeFlag, PlcSubscription.AcknowledgeMode acknowledgeMode)
+        : this(value, lastValue, null, name, tag, acknowledgeFlag, acknowledgeMode)
+    {
+    }
+
     public bool IsActive()
     {
         return this.active;

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Text;
 using System.Security.Cryptography;
 
 /// <summary>
@@ -6,6 +8,23 @@ using System.Security.Cryptography;
 	/// </summary>
 	internal sealed class RijndaelHelper
 	{
+		/// <summary>
+		/// Encrypts a text with a password; key and initialization vector are derived from the password.
+		/// </summary>
+		/// <returns>The encrypted text as base64.</returns>
+		public static string Encrypt(string Text, string Password)
+		{
+			Rfc2898DeriveBytes Derived = new Rfc2898DeriveBytes(Password, Encoding.UTF8.GetBytes(Password.PadRight(8)), 1000);
+			return Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(Text), Derived.GetBytes(32), Derived.GetBytes(16)));
+		}
+		/// <summary>
+		/// Decrypts a base64 text that Encrypt made with the same password.
+		/// </summary>
+		public static string Decrypt(string Text, string Password)
+		{
+			Rfc2898DeriveBytes Derived = new Rfc2898DeriveBytes(Password, Encoding.UTF8.GetBytes(Password.PadRight(8)), 1000);
+			return Encoding.UTF8.GetString(Decrypt(Convert.FromBase64String(Text), Derived.GetBytes(32), Derived.GetBytes(16)));
+		}
 		/// <summary>
 		/// Encrypts data using the Rijndael symmetric key encryption algorithm.
 		/// </summary>

@@ -28,6 +28,27 @@ internal sealed class ScaledRange : CellRange
         this.multiplier = multiplier;
     }
 
+    /// <summary>
+    /// The four parts of a region directive after its name: range, row offset, column offset and
+    /// count of reads.
+    /// </summary>
+    public string GetLeft()
+    {
+        return this.FormatRangeAddress();
+    }
+    public int GetTop()
+    {
+        return this.GetStartOffset();
+    }
+    public int GetRight()
+    {
+        return this.GetEndOffset();
+    }
+    public int GetBottom()
+    {
+        return this.GetMultiplier();
+    }
+
     public int GetUpperBound()
     {
         int bound = this.GetFirstRow();

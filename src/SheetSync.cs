@@ -253,7 +253,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     {
         if (GetNeedsRegionRebuild() && GetFilteredCells().Count <= 1)
         {
-            if (GetWorkbook().GetSettingsCopy() == null || GetWorkbook().GetSettingsCopy() != null && GetWorkbook().GetSettingsCopy().GetOwner().SheetName() == defaultSheetName)
+            if (GetWorkbook().GetSettingsCopy() == null || GetWorkbook().GetSettingsCopy() != null && GetWorkbook().GetSettingsCopy().GetContext().SheetName() == defaultSheetName)
             {
                 SetRowSyncPending(true);
             }
@@ -265,8 +265,8 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         ApplyMergeMode(MergeMode.Restore);
         foreach (CellCandidate celle in GetCells())
         {
-            celle.SetSourceColumn(celle.GetSourceColumn());
-            celle.SetSourceRow(celle.GetSourceRow());
+            celle.SetStartColumn(celle.GetStartColumn());
+            celle.SetStartRow(celle.GetStartRow());
         }
     }
 
@@ -303,7 +303,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                 GetDisplayRegions().Add(holder.Region);
                 foreach (CellCandidate cell in GetCells().Where(holder.Matches))
                 {
-                    cell.MergedRegion = holder.Region;
+                    cell.mergedRegion = holder.Region;
                 }
             }
         }
@@ -314,7 +314,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         GetTrigger().SetAcknowledgeFlag(new PlcBoolean((PlcAddress)address));
         GetTrigger().SetAcknowledgeMode((PlcSubscription.AcknowledgeMode)mode);
         GetTrigger().SetHasAcknowledge(true);
-        FindOrCreateVariable(cell, ConfigKeys.Acknowledge, false);
+        FindOrCreateVariable(cell, ConfigKeys.WorkingModeKey, false);
         GetTrigger().SetResetTrigger(GetVariableBindings().Where(DelegateCache.FirstVariableFilter ?? (DelegateCache.FirstVariableFilter = DelegateCache.Instance.MatchFirstVariable)).FirstOrDefault());
         UpdateBinding(_trigger.GetResetTrigger(), string.Format(ResourceStrings.Get(-1266331567), address, mode));
     }
@@ -333,14 +333,14 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             binding = new CellBinding(SheetName(), holder.Address);
             GetVariableBindings().Add(binding);
         }
-        if (holder.Address == ConfigKeys.Region && binding.IsSelected())
+        if (holder.Address == ConfigKeys.ColumnKey && binding.IsSelected())
         {
             binding = new CellBinding(SheetName(), holder.Address);
             GetVariableBindings().Add(binding);
         }
         binding.Bind(cell);
         cell.SetIsVariable(isVariable);
-        cell.SetVariableName(holder.Address);
+        cell.SetCommandType(holder.Address);
         return binding;
     }
 
@@ -355,7 +355,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             PlcReferenceValue = hasTrigger ? GetTrigger().GetLastValue().ToString() : string.Empty,
             PlcTriggerAddress = hasTrigger ? GetTrigger().GetValue().Type.Address.ToString() : string.Empty,
             PlcAcknowledgeAddress = hasTrigger && GetTrigger().GetAcknowledgeFlag() != null ? GetTrigger().GetAcknowledgeFlag().Type.Address.ToString() : string.Empty,
-            PlcAcknowledgeValue = hasTrigger ? GetTrigger().GetAcknowledgeMode() : PlcSubscription.AcknowledgeMode.None,
+            PlcAcknowledgeValue = hasTrigger ? GetTrigger().GetAcknowledgeMode() : PlcSubscription.AcknowledgeMode.Inactive,
             TriggerMode = hasTrigger ? GetTrigger().GetMode() : PlcSubscription.Mode.Inactive,
             VariablesOfSheet = BuildVariables()
         });
@@ -366,7 +366,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         ValueCollection variables = new ValueCollection();
         foreach (CellCandidate cell in GetCells().Where(DelegateCache.CellFilter ?? (DelegateCache.CellFilter = DelegateCache.Instance.MatchCell)))
         {
-            variables.Add(cell);
+            variables.AddItem(cell);
         }
         return variables;
     }
@@ -438,9 +438,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             displayValue = referenceValue.ToLower() == ResourceStrings.Get(-1266337402) ? ResourceStrings.Get(-1266337138) : ResourceStrings.Get(-1266337703);
         }
 
-        string triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.Trigger, address, typeName.ToUpper(), displayValue);
-        string intervalText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.Interval, interval);
-        string modeText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.Mode, (int)mode);
+        string triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.ConnectionKey, address, typeName.ToUpper(), displayValue);
+        string intervalText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.SourceKey, interval);
+        string modeText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.AutoStartKey, (int)mode);
 
         GetTrigger().SetMode(mode);
         GetTrigger().SetName(typeName);
@@ -473,14 +473,14 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                 if (value == null)
                 {
                     GetTrigger().SetValue(GetTrigger().GetValue());
-                    triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.Trigger, GetTrigger().GetValue().Type.Address, typeName.ToUpper(), displayValue);
+                    triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.ConnectionKey, GetTrigger().GetValue().Type.Address, typeName.ToUpper(), displayValue);
                     GetSettings().PlcTriggerAddress = GetTrigger().GetValue().Type.Address.ToString();
-                    GetSettings().SetTriggerFallback(true);
+                    GetSettings().SetActive(true);
                 }
                 else
                 {
                     GetTrigger().SetValue(value);
-                    GetSettings().SetTriggerFallback(false);
+                    GetSettings().SetActive(false);
                 }
             }
         }
@@ -502,19 +502,19 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
 
         if (GetTrigger().GetTrigger() == null)
         {
-            GetTrigger().SetTrigger(new CellBinding(SheetName(), ConfigKeys.Trigger));
+            GetTrigger().SetTrigger(new CellBinding(SheetName(), ConfigKeys.ConnectionKey));
             AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetTrigger());
             GetVariableBindings().Add(GetTrigger().GetTrigger());
         }
         if (GetTrigger().GetAckTrigger() == null)
         {
-            GetTrigger().SetAckTrigger(new CellBinding(SheetName(), ConfigKeys.Interval));
+            GetTrigger().SetAckTrigger(new CellBinding(SheetName(), ConfigKeys.SourceKey));
             AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetAckTrigger());
             GetVariableBindings().Add(GetTrigger().GetAckTrigger());
         }
         if (GetTrigger().GetOffTrigger() == null)
         {
-            GetTrigger().SetOffTrigger(new CellBinding(SheetName(), ConfigKeys.Mode));
+            GetTrigger().SetOffTrigger(new CellBinding(SheetName(), ConfigKeys.AutoStartKey));
             AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetOffTrigger());
             GetVariableBindings().Add(GetTrigger().GetOffTrigger());
         }
@@ -552,7 +552,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         updates.ForEach(DelegateCache.TupleAction ?? (DelegateCache.TupleAction = DelegateCache.Instance.ApplyTuple));
         foreach (CellCandidate xlsCell in GetCells().Where(DelegateCache.CellFilterAlt ?? (DelegateCache.CellFilterAlt = DelegateCache.Instance.MatchCellAlt)))
         {
-            xlsCell.SetPlcValue(null, null);
+            xlsCell.WriteValueToCell(null, null);
         }
         return true;
     }
@@ -589,17 +589,17 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             }
             foreach (CellCandidate xlsCell in GetCells())
             {
-                IRow row = GetWorkbookSheet().GetRow(xlsCell.GetSourceRow());
+                IRow row = GetWorkbookSheet().GetRow(xlsCell.GetStartRow());
                 if (row == null)
                 {
                     continue;
                 }
                 try
                 {
-                    ICell cell = row.GetCell(xlsCell.GetSourceColumn());
+                    ICell cell = row.GetCell(xlsCell.GetStartColumn());
                     if (cell != null && cell.CellStyle != null)
                     {
-                        xlsCell.FillCell((HSSFCellStyle)cell.CellStyle);
+                        xlsCell.SetCellStyle((HSSFCellStyle)cell.CellStyle);
                     }
                 }
                 catch (Exception e)
@@ -625,8 +625,8 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             GetWorkbook().GetSheets().ForEach(context.Apply);
         }
 
-        context.Row = context.Cell.GetRow();
-        context.Column = context.Cell.GetColumn();
+        context.Row = context.Cell.GetCurrentRow();
+        context.Column = context.Cell.GetCurrentColumn();
         if (context.Row >= 0)
         {
             if (context.Row <= 65000 && context.Column >= 0 && context.Column <= 253)
@@ -640,9 +640,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                 {
                     row = _workbookSheet.GetRow(context.Row);
                 }
-                if (context.Cell.GetTableRowOffset() > 0)
+                if (context.Cell.GetRowStep() > 0)
                 {
-                    short heightOfTable = _workbookSheet.GetRow(context.Cell.GetSourceRow()).Height;
+                    short heightOfTable = _workbookSheet.GetRow(context.Cell.GetStartRow()).Height;
                     if (row.Height != heightOfTable)
                     {
                         row.Height = heightOfTable;
@@ -652,21 +652,21 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                 resultCell = row.GetCell(context.Column);
                 if (resultCell == null)
                 {
-                    resultCell = row.CreateCell(context.Column, context.Cell.GetSourceCell().CellType);
+                    resultCell = row.CreateCell(context.Column, context.Cell.GetCell().CellType);
                 }
                 resultCell.CellStyle = context.Cell.GetCellStyle();
 
                 //Detect if MergedCell and create MergedRegionHelper
-                if (context.Cell.GetSourceCell().IsMergedCell &&
-                    context.Cell.MergedRegion != null &&
-                    !context.Cell.MergedRegion.RegionMergedCell.IsInRange(context.Row, context.Column) &&
+                if (context.Cell.GetCell().IsMergedCell &&
+                    context.Cell.mergedRegion != null &&
+                    !context.Cell.mergedRegion.RegionMergedCell.IsInRange(context.Row, context.Column) &&
                     GetDisplayRegions().Where(context.Matches).ToList().Count == 0)
                 {
                     //Current merging region
-                    CellRangeAddress crMerging = new CellRangeAddress(context.Cell.MergedRegion.RegionMergedCell.FirstRow + context.Cell.GetTableRowOffset(),
-                                                context.Cell.MergedRegion.RegionMergedCell.LastRow + context.Cell.GetTableRowOffset(),
-                                                context.Cell.MergedRegion.RegionMergedCell.FirstColumn + context.Cell.GetTableColumnOffset(),
-                                                context.Cell.MergedRegion.RegionMergedCell.LastColumn + context.Cell.GetTableColumnOffset());
+                    CellRangeAddress crMerging = new CellRangeAddress(context.Cell.mergedRegion.RegionMergedCell.FirstRow + context.Cell.GetRowStep(),
+                                                context.Cell.mergedRegion.RegionMergedCell.LastRow + context.Cell.GetRowStep(),
+                                                context.Cell.mergedRegion.RegionMergedCell.FirstColumn + context.Cell.GetColumnStep(),
+                                                context.Cell.mergedRegion.RegionMergedCell.LastColumn + context.Cell.GetColumnStep());
 
                     //Add region merging
                     _workbookSheet.AddMergedRegion(crMerging);
@@ -676,14 +676,14 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                     GetDisplayRegions().Add(newReg);
                     //Set new MergedRegionHelper to all cells
                     IEnumerable<CellCandidate> Cells = GetCells().Where(context.Matches);
-                    MergedRegionHelper mh = context.Cell.MergedRegion;
+                    MergedRegionHelper mh = context.Cell.mergedRegion;
 
                     foreach (CellCandidate item in Cells)
                     {
-                        item.MergedRegion = newReg;
+                        item.mergedRegion = newReg;
                     }
                     //Fill all cells
-                    int row1 = context.Cell.MergedRegion.RegionMergedCell.FirstRow;
+                    int row1 = context.Cell.mergedRegion.RegionMergedCell.FirstRow;
 
                     for (int i = mh.RegionMergedCell.FirstRow; i <= mh.RegionMergedCell.LastRow; ++i)
                     {
@@ -695,7 +695,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                             GetWorkbookSheet().CreateRow(row1);
                             rowOfHSSF1 = GetWorkbookSheet().GetRow(row1);
                         }
-                        int cel = context.Cell.MergedRegion.RegionMergedCell.FirstColumn;
+                        int cel = context.Cell.mergedRegion.RegionMergedCell.FirstColumn;
                         for (int j = mh.RegionMergedCell.FirstColumn; j <= mh.RegionMergedCell.LastColumn; ++j)
                         {
                             ICell cellOfMaty = rowOfHSSF1.GetCell(cel);
@@ -718,9 +718,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             }
         }
 
-        if (context.Cell.GetTableColumnOffset() > 0)
+        if (context.Cell.GetColumnStep() > 0)
         {
-            _workbookSheet.SetColumnWidth(context.Cell.GetColumn(), _workbookSheet.GetColumnWidth(context.Cell.GetSourceColumn()));
+            _workbookSheet.SetColumnWidth(context.Cell.GetCurrentColumn(), _workbookSheet.GetColumnWidth(context.Cell.GetStartColumn()));
         }
 
         return resultCell;
@@ -928,8 +928,8 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         //First initialize all cell elements
         foreach (CellCandidate celle in GetCells())
         {
-            celle.SetColumn(0);
-            celle.SetRow(0);
+            celle.SetCurrentColumn(celle.GetStartColumn());
+            celle.SetCurrentRow(celle.GetStartRow());
         }
     }
 
@@ -937,8 +937,8 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     {
         bool isMultiple = true;
         if (string.IsNullOrWhiteSpace(value.Replace(ResourceStrings.Get(-1266337735), string.Empty)) ||
-            (binding.GetGroup() == ConfigKeys.Interval && value == ResourceStrings.Get(-1266331480) ||
-             binding.GetGroup() == ConfigKeys.Mode && binding.GetAlias() == defaultSheetName && GetWorkbook().GetSheets().Count > 1))
+            (binding.GetGroup() == ConfigKeys.SourceKey && value == ResourceStrings.Get(-1266331480) ||
+             binding.GetGroup() == ConfigKeys.AutoStartKey && binding.GetAlias() == defaultSheetName && GetWorkbook().GetSheets().Count > 1))
         {
             isMultiple = false;
         }
@@ -962,9 +962,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                 //Find last row with a cell
                 foreach (CellCandidate item in GetCells())
                 {
-                    if (item.GetRow() > _rowCursor)
+                    if (item.GetCurrentRow() > _rowCursor)
                     {
-                        SetRowCursor(item.GetRow());
+                        SetRowCursor(item.GetCurrentRow());
                     }
                 }
                 _rowCursor++;
@@ -984,14 +984,14 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             binding = GetVariableBindings().Where(DelegateCache.VariableSheetFilter ?? (DelegateCache.VariableSheetFilter = DelegateCache.Instance.MatchSheetVariable)).FirstOrDefault();
             if (binding == null || !string.IsNullOrWhiteSpace(binding.GetNormalizedName()))
             {
-                binding = new CellBinding(regionName, ConfigKeys.Region);
+                binding = new CellBinding(regionName, ConfigKeys.ColumnKey);
                 AttachSheetToVariable(GetWorkbook(), regionName, binding);
             }
             _firstSheetVariable = false;
         }
         else
         {
-            binding = new CellBinding(regionName, ConfigKeys.Region);
+            binding = new CellBinding(regionName, ConfigKeys.ColumnKey);
             AttachSheetToVariable(GetWorkbook(), regionName, binding);
         }
         ConfigureBinding(value, regionName, binding);
@@ -1014,7 +1014,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     {
         if (binding.GetDescription() == SheetName() || binding.GetAlias() == SheetName())
         {
-            return binding.GetGroup() == ConfigKeys.Region;
+            return binding.GetGroup() == ConfigKeys.ColumnKey;
         }
         return false;
     }
@@ -1040,16 +1040,100 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         public static Func<CellCandidate, bool> VisibleCellFilter;
         public static Func<CellBinding, bool> VariableSheetFilter;
         public static readonly DelegateCache Instance = new DelegateCache();
+
+        public bool MatchFirstVariable(CellBinding binding)
+        {
+            return binding.GetGroup() == ConfigKeys.WorkingModeKey;
+        }
+
+        public bool MatchWriteVariable(CellBinding binding)
+        {
+            return binding.GetGroup() == ConfigKeys.WorkingModeKey;
+        }
+
+        public bool MatchBoundVariable(CellBinding binding)
+        {
+            return binding.GetGroup() == ConfigKeys.ConnectionKey;
+        }
+
+        public bool MatchAckVariable(CellBinding binding)
+        {
+            return binding.GetGroup() == ConfigKeys.SourceKey;
+        }
+
+        public bool MatchRowVariable(CellBinding binding)
+        {
+            return binding.GetGroup() == ConfigKeys.AutoStartKey;
+        }
+
+        public bool MatchSheetVariable(CellBinding binding)
+        {
+            return binding.GetGroup() == ConfigKeys.ColumnKey;
+        }
+
+        /// <summary>
+        /// Cells that read a PLC value.
+        /// </summary>
+        public bool MatchCell(CellCandidate cell)
+        {
+            return cell.GetPlcValue() != null;
+        }
+
+        public bool MatchVisibleCell(CellCandidate cell)
+        {
+            return cell.GetPlcValue() != null;
+        }
+
+        /// <summary>
+        /// Cells without a PLC value: timestamps, template content and formulas.
+        /// </summary>
+        public bool MatchCellAlt(CellCandidate cell)
+        {
+            return cell.GetPlcValue() == null;
+        }
+
+        /// <summary>
+        /// Directive and value cells, whose template text is blanked in the output.
+        /// </summary>
+        public bool MatchCellValue(CellCandidate cell)
+        {
+            return !string.IsNullOrEmpty(cell.GetCommandType());
+        }
+
+        public int GetCellRow(CellCandidate cell)
+        {
+            return cell.GetStartRow();
+        }
+
+        public int GetCellColumn(CellCandidate cell)
+        {
+            return cell.GetStartColumn();
+        }
+
+        public void ApplyTuple(Tuple<object, string, CellCandidate> update)
+        {
+            update.Item3.WriteValueToCell(update.Item1, update.Item2);
+        }
     }
 
     private sealed partial class NameFilterState
     {
         public string Name;
+
+        public bool Matches(CellBinding binding)
+        {
+            return binding.GetGroup() == Name;
+        }
     }
 
     private sealed partial class RegionHolder
     {
         public MergedRegionHelper Region;
+
+        public bool Matches(CellCandidate cell)
+        {
+            return cell.GetCell() != null && Region.RegionMergedCell.IsInRange(cell.GetCell().RowIndex, cell.GetCell().ColumnIndex);
+        }
     }
 
     private sealed partial class CellWriteContext
@@ -1058,21 +1142,60 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         public int Row;
         public int Column;
         public CellCandidate Cell;
+
+        public bool Matches(MergedRegionHelper region)
+        {
+            return region.RegionMergedCell.IsInRange(Row, Column);
+        }
+
+        public bool Matches(CellCandidate cell)
+        {
+            return cell.mergedRegion == Cell.mergedRegion;
+        }
+
+        public void Apply(SheetSync sheet)
+        {
+            sheet.ApplyCellStyles(Owner.GetWorkbook().GetOutputWorkbook());
+        }
     }
 
     private sealed partial class AddressHolder
     {
         public string Address;
+
+        public bool Matches(CellBinding binding)
+        {
+            return binding.GetGroup() == Address;
+        }
     }
 
     private sealed partial class SheetNameFilter
     {
         public string SheetName;
+
+        public bool Matches(SheetSync sheet)
+        {
+            return sheet.SheetName() == SheetName;
+        }
     }
 
     private sealed partial class RegionContext
     {
         public MergeRegionEditor Region;
+
+        public bool Matches(SheetSync sheet)
+        {
+            return sheet.SheetName() == Region.GetRegionName();
+        }
+    }
+
+    /// <summary>
+    /// Backup keeps the sheet's merged regions, Restore puts them back onto the cells.
+    /// </summary>
+    public enum MergeMode
+    {
+        Backup = 0,
+        Restore
     }
 
     #endregion

@@ -151,6 +151,10 @@ internal sealed class XmlAttributeSetting
         public enum AttributeKind
         {
             ReadOnly = 0,
-            None = 2
+            Text = 1,
+            None = 2,
+            String = 3,
+            Int = 4,
+            Encrypted = 5
         }
     }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Lorvirix;
 using Lorvirix.Globalization;
+using Lorvirix.S7ToExcel;
 
 internal sealed class LocalizationProvider : ILocalizationProvider
 {
@@ -25,7 +26,7 @@ internal sealed class LocalizationProvider : ILocalizationProvider
         Guard.DenyNull(culture, ResourceStrings.abp(-1266336936), false);
         foreach (CultureGroup group in this.entries)
         {
-            LocaleTable table = group.agb();
+            LocaleTable table = group.GetBlocks();
             if (table.Contains(key) == false)
                 continue;
 

@@ -67,12 +67,12 @@ namespace Lorvirix.S7ToExcel
 
 		public CellCandidate GetSettingsCopy()
 		{
-			return GetSettings().GetCellCandidate();
+			return GetSettings().GetBinding();
 		}
 
 		public void ApplySettings(CellCandidate candidate)
 		{
-			GetSettings().SetCellCandidate(candidate);
+			GetSettings().SetBinding(candidate);
 		}
 
 		public List<SheetSync> GetSheets()
@@ -227,9 +227,9 @@ namespace Lorvirix.S7ToExcel
 
 		public void WriteHardwareSettings()
 		{
-			GetSettings().SetRack(GetExportProfile().CurrentSettings().Rack);
-			GetSettings().SetSlot(GetExportProfile().CurrentSettings().Slot);
-			GetSettings().SetPlcAddress(GetExportProfile().CurrentSettings().PlcIPAddress);
+			GetSettings().SetSlot(GetExportProfile().CurrentSettings().Rack);
+			GetSettings().SetRack(GetExportProfile().CurrentSettings().Slot);
+			GetSettings().SetSheetName(GetExportProfile().CurrentSettings().PlcIPAddress);
 			GetSettings().SetDeviceType(GetExportProfile().CurrentSettings().PLCDeviceType);
 			GetSheets().ForEach(DelegateCache.ResetSheetAction ?? (DelegateCache.ResetSheetAction = DelegateCache.Instance.ResetSheet));
 		}
@@ -314,7 +314,7 @@ namespace Lorvirix.S7ToExcel
 				SheetHolder holder = new SheetHolder();
 				holder.Sheet = sheet;
 				List<MergeRegionEditor> regions = regionItems.Where(new Func<MergeRegionEditor, bool>(holder.BelongsToSheet)).ToList();
-				holder.Sheet.ApplyTupleUpdates(new List<MergeRegionEditor>());
+				holder.Sheet.SetRegions(new List<MergeRegionEditor>());
 				holder.Sheet.GetRegions().AddRange(regions);
 				foreach (MergeRegionEditor region in regions)
 				{
@@ -449,7 +449,7 @@ namespace Lorvirix.S7ToExcel
 			try
 			{
 				MemoryStream stream = new MemoryStream();
-				if (CellCandidate.LogEntries.Count > 0)
+				if (CellCandidate.errorMessages.Count > 0)
 				{
 					string logSheetName = ResourceStrings.GetString(-1266328344);
 					LogDebug(ResourceStrings.GetString(-1266328357));
@@ -459,13 +459,13 @@ namespace Lorvirix.S7ToExcel
 					}
 					ISheet logSheet = GetOutputWorkbook().GetSheet(logSheetName);
 					int rowIndex = logSheet.PhysicalNumberOfRows == 0 ? 0 : logSheet.LastRowNum + 1;
-					foreach (string entry in CellCandidate.LogEntries)
+					foreach (string entry in CellCandidate.errorMessages)
 					{
 						logSheet.CreateRow(rowIndex);
 						logSheet.GetRow(rowIndex).CreateCell(0).SetCellValue(entry);
 						rowIndex++;
 					}
-					CellCandidate.LogEntries.Clear();
+					CellCandidate.errorMessages.Clear();
 				}
 				GetOutputWorkbook().Write(stream);
 				ExportResult exportResult = new ExportResult(stream, fileName, DateTime.Now, description, openFile, GetKeepSourceFormat(), GetExportProfile().CurrentSettings().WorkingMode == PlcExcelExporter.WorkingMode.AppendSheet);
@@ -662,11 +662,88 @@ namespace Lorvirix.S7ToExcel
 			public static Func<SheetSync, bool> ActiveSheetPredicate;
 			public static Action<PlcSubscription> RegionStartAction;
 			public static Action<PlcSubscription> RegionStopAction;
+
+			public string GetSheetName(SheetSync sheet)
+			{
+				return sheet.SheetName();
+			}
+
+			/// <summary>
+			/// Sheets with repeat regions append their rows.
+			/// </summary>
+			public bool IsFirstSheet(SheetSync sheet)
+			{
+				return sheet.HasRegions();
+			}
+
+			/// <summary>
+			/// The sheet that holds the settings of the template.
+			/// </summary>
+			public bool IsActiveSheet(SheetSync sheet)
+			{
+				return sheet.SheetName() == SheetSync.defaultSheetName;
+			}
+
+			public bool FilterSheet(SheetSync sheet)
+			{
+				return sheet.HasRegions();
+			}
+
+			/// <summary>
+			/// A sheet whose repeat region is full waits for a new file.
+			/// </summary>
+			public bool AcceptSheet(SheetSync sheet)
+			{
+				return sheet.isDesignHidden;
+			}
+
+			public void RebuildSheet(SheetSync sheet)
+			{
+				sheet.ApplyRegionsAndSort();
+			}
+
+			/// <summary>
+			/// Takes the sheet's edited settings over into its trigger, regions and acknowledge.
+			/// </summary>
+			public void ResetSheet(SheetSync sheet)
+			{
+				sheet.ApplyTriggerSettings();
+			}
+
+			public void ReloadSheet(SheetSync sheet)
+			{
+				sheet.ReapplyCellPositions();
+			}
+
+			public void CopySheet(SheetSync sheet)
+			{
+				sheet.ReapplyCellPositions();
+			}
+
+			public void InitRegion(PlcSubscription region)
+			{
+				region.SetActive(false);
+			}
+
+			public void StartRegion(PlcSubscription region)
+			{
+				region.Activate();
+			}
+
+			public void StopRegion(PlcSubscription region)
+			{
+				region.ClearState();
+			}
 		}
 
 		private sealed partial class SheetHolder
 		{
 			public SheetSync Sheet;
+
+			public bool BelongsToSheet(MergeRegionEditor region)
+			{
+				return region.GetRegionName() == Sheet.SheetName();
+			}
 		}
 
 		private sealed class SemaphorePair
@@ -680,6 +757,36 @@ namespace Lorvirix.S7ToExcel
 			public ProgressReporter progress;
 			public PlcScanner worker;
 			public SemaphorePair signals;
+
+			public void RunScanner()
+			{
+				worker.Run(signals.writeSignal);
+			}
+
+			/// <summary>
+			/// Writes each reported workbook to its file until the end is reported.
+			/// </summary>
+			public void RunExport()
+			{
+				foreach (ExportResult result in progress.GetResults())
+				{
+					try
+					{
+						if (result.MayWrite())
+						{
+							File.WriteAllBytes(result.GetFileName(), result.GetStream().ToArray());
+						}
+						else
+						{
+							ExportController.GetInstance().ShowMessage(string.Format("The file '{0}' exists and is not overwritten.", result.GetFileName()), true, false, false);
+						}
+					}
+					catch (Exception ex)
+					{
+						ExportController.GetInstance().ShowMessage(ex.Message, true, false, false);
+					}
+				}
+			}
 		}
 	}
 
