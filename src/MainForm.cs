@@ -584,7 +584,9 @@ sealed class MainForm: LorvirixView, ISheetHost
 
 	private void OnPropertyGridFontChanged(object sender, EventArgs e)
 	{
-		propertyGrid.Font = new System.Drawing.Font(this.propertyGrid.Font, FontStyle.Regular);
+		// Mono raises FontChanged for an equal font too; setting it only when it is not regular ends the loop.
+		if (this.propertyGrid.Font.Style != FontStyle.Regular)
+			propertyGrid.Font = new System.Drawing.Font(this.propertyGrid.Font, FontStyle.Regular);
 	}
 
 	private void OnShown(object sender, EventArgs e)
