@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using NPOI.SS.UserModel;
 using Lorvirix;
 
@@ -151,10 +152,15 @@ internal sealed class CellBinding
             if (candidate.GetCell() != null && candidate.GetCell().CellType == CellType.String)
             {
                 var prefix = candidate.GetCell().StringCellValue.Split(',')[0] + ResourceStrings.abp(-1266337735);
-                prefix = prefix.ToUpper();
+                prefix = prefix.ToLower();
                 if (prefix.Contains(ResourceStrings.abp(-1266337743)))
                 {
                     prefix = candidate.GetCell().StringCellValue.Split(',')[0];
+                }
+
+                if (!ConfigKeys.KnownValues.Contains(prefix))
+                {
+                    prefix = ConfigKeys.KnownValues.Where(key => key.Length > 0 && candidate.GetCell().StringCellValue.ToLower().StartsWith(key)).OrderByDescending(key => key.Length).FirstOrDefault() ?? prefix;
                 }
 
                 if (ConfigKeys.KnownValues.Contains(prefix))

@@ -1,6 +1,6 @@
 /*
  * Turns one template cell into a binding. The constructor records the cell's position and text.
- * Configure then matches the upper-cased text against the directive keys in order and does one of
+ * Configure then matches the lower-cased text against the directive keys in order and does one of
  * four things: stores a setting in the workbook config, installs or alters the sheet's trigger,
  * defines a repeat region, or parses an address into a controller value through ReadValue. Each
  * directive cell is also registered with the sheet through FindOrCreateVariable. At run time
@@ -368,7 +368,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         // WriteValueToCell later copies them as content.
         expression = String.Empty;
         if (GetCell().CellType == CellType.String)
-            expression = GetCell().StringCellValue.ToUpper();
+            expression = GetCell().StringCellValue.ToLower();
 
         // Branches are tested in order and the first matching prefix wins, so a key that starts
         // with another key must be tested before that key.
@@ -400,14 +400,14 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         }
         else if (expression.StartsWith(ConfigKeys.DeviceTypeKey))
         {
-            // The device type text is compared after upper-casing; text that matches nothing
+            // The device type text is compared after lower-casing; text that matches nothing
             // selects the fallback type in ParseDeviceType.
             GetContext().GetWorkbook().GetSettings().SetDeviceType(ParseDeviceType(expression.Replace(ConfigKeys.DeviceTypeKey, String.Empty)));
             context.FindOrCreateVariable(this, ConfigKeys.DeviceTypeKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.ExportFolderKey))
         {
-            // Reads the original cell text, not the upper-cased expression, so the value keeps its
+            // Reads the original cell text, not the lower-cased expression, so the value keeps its
             // case; the key's length is cut off and surrounding spaces are trimmed.
             string sourceText = cell.StringCellValue.Substring(ConfigKeys.ExportFolderKey.Length).Trim();
             GetContext().GetWorkbook().GetSettings().SetSourceText(sourceText);
@@ -488,7 +488,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         }
         else if (expression.StartsWith(ConfigKeys.AddressPrefix))
         {
-            // ReadValue splits the upper-cased expression and builds the controller value;
+            // ReadValue splits the lower-cased expression and builds the controller value;
             // commandType is set even when ReadValue returns false, so the cell stays an address
             // binding.
             ReadValue(expression);
@@ -508,7 +508,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         }
         else if (expression.StartsWith(ConfigKeys.SheetKey))
         {
-            // Unlike most branches, the remainder here is neither trimmed nor upper-cased, so
+            // Unlike most branches, the remainder here is neither trimmed nor lower-cased, so
             // spaces after the key stay in the value.
             GetContext().GetWorkbook().GetSettings().SetExportFolder(GetCell().StringCellValue.Substring(ConfigKeys.SheetKey.Length));
             context.FindOrCreateVariable(this, ConfigKeys.SheetKey, false);

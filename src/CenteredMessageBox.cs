@@ -141,7 +141,19 @@ internal sealed class CenteredMessageBox
                 throw new NotSupportedException("Multiple calls are not supported");
 
             if (OWNER != null)
-                hHook = SetWindowsHookEx(12, hookProc, IntPtr.Zero, (int)GetCurrentThreadId());
+            {
+                // The hook needs the Windows API; without it, as under Mono, the box opens uncentered.
+                try
+                {
+                    hHook = SetWindowsHookEx(12, hookProc, IntPtr.Zero, (int)GetCurrentThreadId());
+                }
+                catch (EntryPointNotFoundException)
+                {
+                }
+                catch (DllNotFoundException)
+                {
+                }
+            }
         }
 
         static IntPtr messageBoxHookProc(int nCode, IntPtr wParam, IntPtr lParam)

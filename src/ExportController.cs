@@ -878,7 +878,7 @@ internal sealed class ExportController
 
     private static void CreateFileCleaner(ExcelOutputSettings hotFolderController)
     {
-        cleaner = new FileRetentionCleaner(hotFolderController.DestinationPath, string.Format("{0}.xls", hotFolderController.DestinationFileName), hotFolderController.MaxCountOfFiles);
+        cleaner = new FileRetentionCleaner(hotFolderController.DestinationPath, string.Format("{0}*.xls", hotFolderController.DestinationFileName), hotFolderController.MaxCountOfFiles);
     }
 
     public void FlushLog()

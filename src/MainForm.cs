@@ -442,7 +442,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 		if (!IsNewTemplatePending)
 			SetLocked(true);
 
-		if ((e.ChangedItem.Parent.Label == "Output" || e.ChangedItem.Parent.Label == "Ausgabe") && (e.ChangedItem.Label == "FilePath" || e.ChangedItem.Label == "Dateipfad"))
+		if ((e.ChangedItem.Parent.Label == "File settings" || e.ChangedItem.Parent.Label == "Ausgabe") && (e.ChangedItem.Label == "Template file" || e.ChangedItem.Label == "Dateipfad"))
 		{
 			if (e.ChangedItem.Value != e.OldValue)
 			{
@@ -453,7 +453,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 				SetSelected(false);
 			}
 		}
-		else if ((e.ChangedItem.Parent.Label == "Output" || e.ChangedItem.Parent.Label == "Ausgabe") && (e.ChangedItem.Label == "Mode" || e.ChangedItem.Label == "Arbeitsmodus"))
+		else if ((e.ChangedItem.Parent.Label == "File settings" || e.ChangedItem.Parent.Label == "Ausgabe") && (e.ChangedItem.Label == "Working mode" || e.ChangedItem.Label == "Arbeitsmodus"))
 		{
 			if (e.ChangedItem.Value != e.OldValue)
 			{
@@ -467,7 +467,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 				}
 			}
 		}
-		else if ((e.ChangedItem.Parent.Label == "Memory" || e.ChangedItem.Parent.Label == "Speicher") && (e.ChangedItem.Label == "Size" || e.ChangedItem.Label == "Size"))
+		else if ((e.ChangedItem.Parent.Label == "PLC settings" || e.ChangedItem.Parent.Label == "Speicher") && (e.ChangedItem.Label == "Rack" || e.ChangedItem.Label == "Size"))
 		{
 			if (e.ChangedItem.Value != e.OldValue)
 			{
@@ -490,7 +490,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 				}
 			}
 		}
-		else if ((e.ChangedItem.Parent.Label == "Memory" || e.ChangedItem.Parent.Label == "Speicher") && (e.ChangedItem.Label == "Level" || e.ChangedItem.Label == "Level"))
+		else if ((e.ChangedItem.Parent.Label == "PLC settings" || e.ChangedItem.Parent.Label == "Speicher") && (e.ChangedItem.Label == "Slot" || e.ChangedItem.Label == "Level"))
 		{
 			if (e.ChangedItem.Value != e.OldValue)
 			{
@@ -520,10 +520,9 @@ sealed class MainForm: LorvirixView, ISheetHost
 	private void LoadProjectFile(int projectid, string path)
 	{
 		FileInfo fileinfo = new FileInfo(path);
-		if(fileinfo.Extension != ".xml")
+		if(fileinfo.Extension.ToLower() != ".xls")
 		{
 			SetTextWithFlag(global::S7ToExcel.Resources.UI.XMLFileNameStructure, true);
-			projects[0].CurrentSettings().TemplateFilePath = "XmlTemplate";
 			return;
 		}
 		controller.LoadTemplate(path, projectid);

@@ -1155,10 +1155,11 @@ internal sealed partial class PlcExcelExporter
 		}
 
 		/// <summary>
-		/// Continues the sheet's regions after the rows the file already holds.
+		/// Starts the sheet in the file that was rotated to, after the rows it already holds.
 		/// </summary>
 		public void alj(SheetSync sheet)
 		{
+			ali(sheet);
 			sheet.RefreshRegionBindings();
 		}
 	}

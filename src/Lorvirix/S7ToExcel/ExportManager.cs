@@ -244,7 +244,7 @@ namespace Lorvirix.S7ToExcel
 				GetSettings().SetWorkingMode(PlcExcelExporter.WorkingMode.CopySheet);
 				return;
 			}
-			if (firstSheet != null && mode == default(PlcExcelExporter.WorkingMode))
+			if (firstSheet != null)
 			{
 				GetExportProfile().CurrentSettings().WorkingMode = PlcExcelExporter.WorkingMode.AppendSheet;
 				GetExportProfile().CurrentSettings().OverrideExistingFile = true;
@@ -400,7 +400,7 @@ namespace Lorvirix.S7ToExcel
 					{
 						try
 						{
-							using (FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Write))
+							using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
 							{
 								templateWorkbook.ForceFormulaRecalculation = true;
 								templateWorkbook.Write(stream);
