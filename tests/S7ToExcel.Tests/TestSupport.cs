@@ -4,6 +4,7 @@
  */
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using NPOI.HSSF.UserModel;
@@ -19,21 +20,24 @@ internal static class TestSupport
     }
 
     /// <summary>
-    /// Writes a template: settings cells on the first sheet and PLC value cells, each row of cells
-    /// given as text; a null text leaves the cell out.
+    /// Writes a template: the settings cells on a sheet of their own and the cells of the sheet
+    /// Data, each row of cells given as text; a null text leaves the cell out.
     /// </summary>
-    public static string WriteTemplate(string folder, params string[][] rows)
+    public static string WriteTemplate(string folder, string[][] settings, params string[][] rows)
     {
         var workbook = new HSSFWorkbook();
-        ISheet sheet = workbook.CreateSheet("Data");
-        for (int r = 0; r < rows.Length; r++)
+        foreach (var sheet in new[] { Tuple.Create("Settings", settings), Tuple.Create("Data", rows) })
         {
-            IRow row = sheet.CreateRow(r);
-            for (int c = 0; c < rows[r].Length; c++)
+            ISheet target = workbook.CreateSheet(sheet.Item1);
+            for (int r = 0; r < sheet.Item2.Length; r++)
             {
-                if (rows[r][c] != null)
+                IRow row = target.CreateRow(r);
+                for (int c = 0; c < sheet.Item2[r].Length; c++)
                 {
-                    row.CreateCell(c).SetCellValue(rows[r][c]);
+                    if (sheet.Item2[r][c] != null)
+                    {
+                        row.CreateCell(c).SetCellValue(sheet.Item2[r][c]);
+                    }
                 }
             }
         }
@@ -43,6 +47,16 @@ internal static class TestSupport
             workbook.Write(stream);
         }
         return path;
+    }
+
+    /// <summary>The settings of a template that logs into the folder, at most two files kept.</summary>
+    public static string[][] Settings(string folder, string ip = "127.0.0.1")
+    {
+        return new[]
+        {
+            new[] { ConfigKeys.ProtocolKey + ip, ConfigKeys.SlotKey + "0", ConfigKeys.RackKey + "2" },
+            new[] { ConfigKeys.ExportFolderKey + folder, ConfigKeys.ReplacementToken + "values", ConfigKeys.DefaultValue + "2" },
+        };
     }
 
     /// <summary>Points the simulated PLC at a memory file with the given lines.</summary>
@@ -74,14 +88,18 @@ internal static class TestSupport
 
     /// <summary>
     /// Runs the action with a new main window on an STA thread, as the program's message loop
-    /// thread would; the window's handle exists, it is not shown.
+    /// thread would; the window's handle exists, it is not shown. The program's Settings.xml lies
+    /// in a folder of the test, with the given last template and autostart.
     /// </summary>
-    public static void WithWindow(Action<MainForm> action)
+    public static void WithWindow(Action<MainForm> action, string lastFile = "", bool autostart = false)
     {
         Exception error = null;
         var thread = new Thread(() =>
         {
             SetField(typeof(ExportController), "jobs", null);
+            PlcExcelExporter.InstanceCount = 0;
+            Lorvirix.S7ToExcel.SettingsOfSoftware.SavePathSettings = NewFolder();
+            new Lorvirix.S7ToExcel.SettingsOfSoftware { LastFile = lastFile, Autostart = autostart }.SaveSettings();
             var form = new MainForm();
             try
             {
@@ -104,6 +122,18 @@ internal static class TestSupport
         {
             throw new Exception(error.Message, error);
         }
+    }
+
+    /// <summary>The lines of the window's log grid.</summary>
+    public static System.Collections.Generic.List<string> Log(MainForm form)
+    {
+        var grid = (System.Windows.Forms.DataGridView)Field(form, "debugView");
+        var lines = new System.Collections.Generic.List<string>();
+        foreach (System.Windows.Forms.DataGridViewRow row in grid.Rows)
+        {
+            lines.Add(Convert.ToString(row.Cells[2].Value));
+        }
+        return lines;
     }
 
     public static ICell Cell(string path, string sheetName, int row, int column)
@@ -147,5 +177,77 @@ internal sealed class DialogCloser : IDisposable
     public void Dispose()
     {
         timer.Dispose();
+    }
+}
+
+/// <summary>
+/// Drives the logging of a loaded template from behind the licence check: what StartExport and
+/// ExportOnce do once the check is passed, through the program's own scanner, triggers, sheets and
+/// writer. The licence stand-in never passes the check, so the tests begin here.
+/// </summary>
+internal sealed class BehindLicence
+{
+    private readonly PlcExcelExporter job;
+    private readonly Lorvirix.S7ToExcel.ExportManager manager;
+    public readonly PlcScanner Scanner;
+
+    public BehindLicence(PlcExcelExporter job)
+    {
+        this.job = job;
+        manager = job.Workbook();
+        job.SetConnection(PlcValueFactory.CreateDevice(job.CurrentSettings().PlcIPAddress, job.CurrentSettings().Rack, job.CurrentSettings().Slot, job.CurrentSettings().PLCDeviceType).CreateConnection());
+        job.Connection().Open();
+        Scanner = new PlcScanner(manager.GetActiveRegions(), manager.GetSettingsCopy(), job, new Thread(() => { }), () => { }, () => { });
+        manager.SetOutputWorkbook(manager.BuildExportWorkbook());
+        manager.GetSheets().ForEach(sheet => sheet.ApplyCellStyles(manager.GetOutputWorkbook()));
+    }
+
+    /// <summary>Sets a sheet's trigger in its settings, as the property grid does, and applies it.</summary>
+    public static void SetTrigger(PlcExcelExporter job, string address, IPS7Lnk.Advanced.PlcTypeCode type, string reference, PlcSubscription.Mode mode, string acknowledge = "", PlcSubscription.AcknowledgeMode acknowledgeMode = PlcSubscription.AcknowledgeMode.Inactive)
+    {
+        SheetSettings settings = Data(job).GetSettings();
+        settings.PlcTriggerAddress = address;
+        settings.PLCAddressType = type;
+        settings.PlcReferenceValue = reference;
+        settings.TriggerMode = mode;
+        settings.Interval = 100;
+        settings.PlcAcknowledgeAddress = acknowledge;
+        settings.PlcAcknowledgeValue = acknowledgeMode;
+        job.Workbook().WriteHardwareSettings();
+    }
+
+    public static SheetSync Data(PlcExcelExporter job)
+    {
+        return job.Workbook().GetSheets().Single(sheet => sheet.SheetName() == "Data");
+    }
+
+    /// <summary>One poll: the interval passes, the scanner reads; a fired trigger's values go into the cells.</summary>
+    public bool Poll()
+    {
+        TestSupport.Call(Scanner, "UpdateMinItemPollTime", 1000);
+        TestSupport.Call(Scanner, "GetReadValuesFromPlc");
+        var queue = (System.Collections.Concurrent.ConcurrentQueue<ExportRequest>)TestSupport.Field(Scanner, "_logEntries");
+        ExportRequest request;
+        if (!queue.TryDequeue(out request))
+        {
+            return false;
+        }
+        foreach (var section in request.GetSections())
+        {
+            section.Item1.ApplyTupleUpdates(section.Item2);
+        }
+        return true;
+    }
+
+    /// <summary>Writes the output workbook to the file through the export thread's writer.</summary>
+    public void Write(string path)
+    {
+        var reporter = new Lorvirix.S7ToExcel.ProgressReporter();
+        TestSupport.SetField(manager, "progress", reporter);
+        manager.ExportWorkbook(path, "Data", job.CurrentSettings().OverrideExistingFile, true, true);
+        reporter.Report(true);
+        object state = Activator.CreateInstance(typeof(Lorvirix.S7ToExcel.ExportManager).GetNestedType("WorkerState", BindingFlags.NonPublic), true);
+        TestSupport.SetField(state, "progress", reporter);
+        TestSupport.Call(state, "RunExport");
     }
 }
