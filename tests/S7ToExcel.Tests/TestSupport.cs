@@ -10,6 +10,9 @@ using System.Threading;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 
+// Mono's Windows Forms has one X11 driver for the process: windows are made on one thread at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 internal static class TestSupport
 {
     public static string NewFolder()
@@ -83,19 +86,25 @@ internal static class TestSupport
     public static object Call(object target, string name, params object[] arguments)
     {
         Type type = target as Type ?? target.GetType();
-        return type.GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target is Type ? null : target, arguments);
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
+            .Where(m => m.Name == name && m.GetParameters().Length == arguments.Length)
+            .OrderByDescending(m => m.DeclaringType == type)
+            .First();
+        return method.Invoke(target is Type ? null : target, arguments);
     }
 
     /// <summary>
     /// Runs the action with a new main window on an STA thread, as the program's message loop
-    /// thread would; the window's handle exists, it is not shown. The program's Settings.xml lies
-    /// in a folder of the test, with the given last template and autostart.
+    /// thread would, after the start-up's licence check. The program's Settings.xml lies in a
+    /// folder of the test, with the given last template and autostart.
     /// </summary>
     public static void WithWindow(Action<MainForm> action, string lastFile = "", bool autostart = false)
     {
         Exception error = null;
         var thread = new Thread(() =>
         {
+            SetField(typeof(ExportController), "instance", null);
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(MainApplication).TypeHandle);
             SetField(typeof(ExportController), "jobs", null);
             PlcExcelExporter.InstanceCount = 0;
             Lorvirix.S7ToExcel.SettingsOfSoftware.SavePathSettings = NewFolder();
@@ -103,7 +112,8 @@ internal static class TestSupport
             var form = new MainForm();
             try
             {
-                IntPtr handle = form.Handle;
+                form.Show();
+                System.Windows.Forms.Application.DoEvents();
                 action(form);
             }
             catch (Exception ex)
