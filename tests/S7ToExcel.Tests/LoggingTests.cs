@@ -138,7 +138,7 @@ public class LoggingTests
         string folder = TestSupport.NewFolder();
         TestSupport.WriteMemory(folder, "DB1.DBW0 = 42", "DB1.DBW10 = 1");
         string template = Template(folder,
-            new[] { "Missing", ConfigKeys.AddressPrefix + ",DB7.DBW2,INTEGER" },
+            new[] { "Missing", ConfigKeys.AddressPrefix + ",DB7.DBD2,REAL" },
             new[] { "Value", ConfigKeys.AddressPrefix + ",DB1.DBW0,INTEGER" });
         TestSupport.WithWindow(form =>
         {
