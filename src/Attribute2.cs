@@ -25,11 +25,6 @@ internal sealed class Attribute2
         return this.culture;
     }
 
-    public CultureInfo gh()
-    {
-        return this.culture;
-    }
-
     public string gi()
     {
         return this.text;

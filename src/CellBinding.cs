@@ -158,6 +158,8 @@ internal sealed class CellBinding
                     prefix = candidate.GetCell().StringCellValue.Split(',')[0];
                 }
 
+                // The first part with its separator names no key when the text runs on after the
+                // key, as in a directive such as {{cell[192.168.0.1; the key it starts with is taken.
                 if (!ConfigKeys.KnownValues.Contains(prefix))
                 {
                     prefix = ConfigKeys.KnownValues.Where(key => key.Length > 0 && candidate.GetCell().StringCellValue.ToLower().StartsWith(key)).OrderByDescending(key => key.Length).FirstOrDefault() ?? prefix;

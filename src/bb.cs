@@ -47,7 +47,7 @@ internal sealed class LocalizationProvider : ILocalizationProvider
                 LocalizedItemCollection items = element.amf();
                 foreach (Attribute2 item in items)
                 {
-                    if (ReferenceEquals(item.gh(), culture) == false)
+                    if (ReferenceEquals(item.getCultureInfo(), culture) == false)
                     {
                         if (item.gi() == fallback)
                         {
