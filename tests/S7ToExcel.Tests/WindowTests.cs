@@ -40,6 +40,7 @@ public class WindowTests
     public void StartReportsTheRefusedLicenceAndOpensTheLastTemplate()
     {
         Assert.False(MainApplication.GetLicense().IsValid);
+        Assert.NotNull(new MainApplication().ProductIcon);
         string template = NewTemplate(out string folder);
         TestSupport.WithWindow(form =>
         {
