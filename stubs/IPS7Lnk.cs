@@ -55,10 +55,7 @@ namespace IPS7Lnk.Advanced
         public SiemensDevice(IPDeviceEndPoint endPoint, SiemensDeviceType type)
         {
             this.endPoint = endPoint;
-            Type = type;
         }
-
-        public SiemensDeviceType Type { get; }
 
         public PlcDeviceConnection CreateConnection()
         {

@@ -132,11 +132,6 @@ namespace Lorvirix
         public LicenseStatus Status { get { return LicenseStatus.Deactivated; } }
 
         public string StatusText { get { return "No dongle found."; } }
-
-        internal void OnChanged()
-        {
-            Changed?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     public class LorvirixApplication
