@@ -1,5 +1,6 @@
 /*
- * A written workbook and the file it goes to, with the flags the export gave it.
+ * A written workbook and the file it goes to, with the flags that decide whether it may replace
+ * that file; the time, sheet names and format flag the export passes are not needed to write it.
  */
 using System;
 using System.IO;
@@ -10,20 +11,14 @@ namespace Lorvirix.S7ToExcel
 	{
 		private MemoryStream stream;
 		private string fileName;
-		private DateTime time;
-		private string sheetNames;
 		private bool overwrite;
-		private bool keepSourceFormat;
 		private bool appendMode;
 
 		public ExportResult(MemoryStream stream, string fileName, DateTime time, string sheetNames, bool overwrite, bool keepSourceFormat, bool appendMode)
 		{
 			this.stream = stream;
 			this.fileName = fileName;
-			this.time = time;
-			this.sheetNames = sheetNames;
 			this.overwrite = overwrite;
-			this.keepSourceFormat = keepSourceFormat;
 			this.appendMode = appendMode;
 		}
 
