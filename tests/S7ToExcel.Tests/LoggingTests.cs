@@ -27,10 +27,8 @@ public class LoggingTests
             new[] { "Value B", ConfigKeys.AddressPrefix + ",DB1.DBD4,REAL" });
         TestSupport.WithWindow(form =>
         {
-            ExportController.GetInstance().LoadTemplate(template, -1);
-            PlcExcelExporter job = form.GetViewAt(0);
-            BehindLicence.SetTrigger(job, "DB1.DBW10", PlcTypeCode.Int, "1", PlcSubscription.Mode.Interval);
-            var logging = new BehindLicence(job);
+            var logging = BehindLicence.Load(form, template);
+            PlcExcelExporter job = logging.Job;
 
             Assert.True(logging.Poll());
             string path = job.BuildSheetFileName(job.CurrentSettings().DestinationFileName, job.CurrentSettings().OutputFormat, folder, false, null);
@@ -85,11 +83,9 @@ public class LoggingTests
             new[] { ConfigKeys.TimeoutKey, ConfigKeys.AddressPrefix + ",DB1.DBW0,INTEGER" });
         TestSupport.WithWindow(form =>
         {
-            ExportController.GetInstance().LoadTemplate(template, -1);
-            PlcExcelExporter job = form.GetViewAt(0);
+            var logging = BehindLicence.Load(form, template);
+            PlcExcelExporter job = logging.Job;
             Assert.Equal(PlcExcelExporter.WorkingMode.AppendSheet, job.CurrentSettings().WorkingMode);
-            BehindLicence.SetTrigger(job, "DB1.DBW10", PlcTypeCode.Int, "1", PlcSubscription.Mode.Interval);
-            var logging = new BehindLicence(job);
             SheetSync sheet = BehindLicence.Data(job);
             for (int i = 1; i <= 3; i++)
             {
@@ -142,10 +138,7 @@ public class LoggingTests
             new[] { "Value", ConfigKeys.AddressPrefix + ",DB1.DBW0,INTEGER" });
         TestSupport.WithWindow(form =>
         {
-            ExportController.GetInstance().LoadTemplate(template, -1);
-            PlcExcelExporter job = form.GetViewAt(0);
-            BehindLicence.SetTrigger(job, "DB1.DBW10", PlcTypeCode.Int, "1", PlcSubscription.Mode.Interval);
-            var logging = new BehindLicence(job);
+            var logging = BehindLicence.Load(form, template);
 
             Assert.True(logging.Poll());
             string path = Path.Combine(folder, "out.xls");
@@ -172,11 +165,8 @@ public class LoggingTests
         File.WriteAllText(Path.Combine(folder, "values_0.xlsx"), string.Empty);
         TestSupport.WithWindow(form =>
         {
-            ExportController.GetInstance().LoadTemplate(template, -1);
-            PlcExcelExporter job = form.GetViewAt(0);
-            Assert.Equal(2, job.CurrentSettings().MaxCountOfFiles);
-            BehindLicence.SetTrigger(job, "DB1.DBW10", PlcTypeCode.Int, "1", PlcSubscription.Mode.Interval);
-            var logging = new BehindLicence(job);
+            var logging = BehindLicence.Load(form, template);
+            Assert.Equal(2, logging.Job.CurrentSettings().MaxCountOfFiles);
             logging.Poll();
             logging.Write(Path.Combine(folder, "values_4.xls"));
         });

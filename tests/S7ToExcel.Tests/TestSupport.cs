@@ -201,6 +201,22 @@ internal sealed class BehindLicence
     private readonly Lorvirix.S7ToExcel.ExportManager manager;
     public readonly PlcScanner Scanner;
 
+    /// <summary>
+    /// Opens the template in the window and gives its sheet Data the interval trigger on DB1.DBW10.
+    /// </summary>
+    public static BehindLicence Load(MainForm form, string template)
+    {
+        ExportController.GetInstance().LoadTemplate(template, -1);
+        PlcExcelExporter job = form.GetViewAt(0);
+        SetTrigger(job, "DB1.DBW10", IPS7Lnk.Advanced.PlcTypeCode.Int, "1", PlcSubscription.Mode.Interval);
+        return new BehindLicence(job);
+    }
+
+    public PlcExcelExporter Job
+    {
+        get { return job; }
+    }
+
     public BehindLicence(PlcExcelExporter job)
     {
         this.job = job;
