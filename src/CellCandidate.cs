@@ -1129,7 +1129,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
         // combined through a resource format.
         if (cell == null)
             return String.Empty;
-        return string.Format(ResourceStrings.GetString(-1266328147), cell.StringCellValue, GetPlcValue());
+        return string.Format(ResourceStrings.GetString(-1266328147), cell.ToString(), GetPlcValue());
     }
 
     /// <summary>

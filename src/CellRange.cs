@@ -53,10 +53,14 @@ public abstract class CellRange
                 lastRow = -1;
                 lastColumn = -1;
             }
-
-            this.startOffset = startOffset;
-            this.endOffset = endOffset;
         }
+        else
+        {
+            firstRow = firstColumn = lastRow = lastColumn = -1;
+        }
+
+        this.startOffset = startOffset;
+        this.endOffset = endOffset;
     }
 
     internal CellRange()

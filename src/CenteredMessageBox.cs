@@ -59,36 +59,42 @@ internal sealed class CenteredMessageBox
         #region Own Methods
         public static DialogResult ShowMessage(string text)
         {
+            OWNER = null;
             hook();
             return MessageBox.Show(text);
         }
 
         public static DialogResult ShowMessage(string text, string caption)
         {
+            OWNER = null;
             hook();
             return MessageBox.Show(text, caption);
         }
 
         public static DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons)
         {
+            OWNER = null;
             hook();
             return MessageBox.Show(text, caption, buttons);
         }
 
         public static DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
+            OWNER = null;
             hook();
             return MessageBox.Show(text, caption, buttons, icon);
         }
 
         public static DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defButton)
         {
+            OWNER = null;
             hook();
             return MessageBox.Show(text, caption, buttons, icon, defButton);
         }
 
         public static DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defButton, MessageBoxOptions options)
         {
+            OWNER = null;
             hook();
             return MessageBox.Show(text, caption, buttons, icon, defButton, options);
         }

@@ -85,7 +85,7 @@ internal sealed class ExcelOutputSettings
 				if (this.exporter != null)
 				{
 					this.exporter.Workbook().GetSettings().SetAddress(value);
-					this.destinationFileName = this.exporter.Workbook().GetSettings().GetAddress();
+					this.plcAddressOfFileName = this.exporter.Workbook().GetSettings().GetAddress();
 				}
 				else
 				{
@@ -452,7 +452,7 @@ internal sealed class ExcelOutputSettings
 		this.WriteInterval = 10000;
 	}
 
-	public void RestetMaxCountOfFiles()
+	public void ResetMaxCountOfFiles()
 	{
 		this.MaxCountOfFiles = -1;
 	}

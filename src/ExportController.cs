@@ -536,6 +536,10 @@ internal sealed class ExportController
                 }
             }
         }
+        if (hf == null)
+        {
+            return false;
+        }
 
         hf.Workbook().WriteHardwareSettings();
         AppSettings.Autostart = outputSettings.Autostart;
@@ -685,6 +689,10 @@ internal sealed class ExportController
     {
         var hotfolder = new PlcExcelExporter();
         hotfolder.SetCurrentSettings(new ExcelOutputSettings());
+        if (jobs == null)
+        {
+            jobs = new List<PlcExcelExporter>();
+        }
         hotfolder.SetSessionId(jobs.Count());
         jobs.Add(hotfolder);
         view.SetViewSource(hotfolder);

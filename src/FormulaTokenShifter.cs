@@ -1,7 +1,7 @@
 /*
  * Moves the relative cell references of a parsed formula by a row and column offset, as needed
  * when a template cell is copied to a new position. ShiftTokens returns a new array of the same
- * length. Plain references and areas become new tokens, 3D ones are shifted in place by
+ * length. Plain references and areas become new tokens, 3D ones are copied and shifted by
  * ShiftRefPtg and ShiftAreaPtg, and other operands are copied. ShiftRow and ShiftColumn keep
  * absolute coordinates and wrap relative ones using masks that the constructor takes from the
  * spreadsheet version.
@@ -47,15 +47,14 @@ internal sealed class FormulaTokenShifter
             {
                 if (ptg is Ref3DPxg)
                 {
-                    rptg = (Ref3DPxg)ptg;
-                    // 3D references are shifted in place, so the result holds the same token
-                    // object as the input array.
+                    rptg = (Ref3DPxg)((OperandPtg)ptg).Copy();
+                    // 3D references are shifted on a copy, so the input tokens stay as they are.
                     ShiftRefPtg(rptg, rowInc, cellColInc);
                     ptg = rptg;
                 }
                 else if (ptg is Ref3DPtg)
                 {
-                    rptg = (Ref3DPtg)ptg;
+                    rptg = (Ref3DPtg)((OperandPtg)ptg).Copy();
                     ShiftRefPtg(rptg, rowInc, cellColInc);
                     ptg = rptg;
                 }
@@ -79,13 +78,13 @@ internal sealed class FormulaTokenShifter
             {
                 if (ptg is Area3DPxg)
                 {
-                    aptg = (Area3DPxg)ptg;
+                    aptg = (Area3DPxg)((OperandPtg)ptg).Copy();
                     ShiftAreaPtg(aptg, rowInc, cellColInc);
                     ptg = aptg;
                 }
                 else if (ptg is Area3DPtg)
                 {
-                    aptg = (Area3DPtg)ptg;
+                    aptg = (Area3DPtg)((OperandPtg)ptg).Copy();
                     ShiftAreaPtg(aptg, rowInc, cellColInc);
                     ptg = aptg;
                 }
@@ -128,7 +127,7 @@ internal sealed class FormulaTokenShifter
         // Update row
         RefPtgBase nptg = rptg;
         // nptg is the same token as rptg, so this update and the column update both change the
-        // caller's token.
+        // token given.
         nptg.Row = ShiftRow(rowInc, rptg.Row, rptg.IsRowRelative);
 
         // Update column

@@ -189,7 +189,7 @@ internal sealed class MainApplication : WinFormsApplication
         }
 
         DateTime time = new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(BitConverter.ToInt32(buffer, BitConverter.ToInt32(buffer, 60) + 8));
-        return time.AddHours(TimeZone.CurrentTimeZone.GetUtcOffset(time).Hours);
+        return time.Add(TimeZone.CurrentTimeZone.GetUtcOffset(time));
     }
 
     /// <summary>

@@ -272,7 +272,7 @@ sealed class MainForm: LorvirixView, ISheetHost
 		{
 			this.projects.Remove(config);
 			if(templateTree.Nodes.Count > 0)
-				templateTree.Nodes.RemoveAt(0);
+				templateTree.Nodes.Remove(templateTree.Nodes.Cast<TreeNode>().First(n => n.Tag == config));
 		}
 
 		EnableProjectButtons();
@@ -428,10 +428,11 @@ sealed class MainForm: LorvirixView, ISheetHost
 			{
 				SheetSync value = (SheetSync)e.Node.Tag;
 				propertyGrid.SelectedObject = value.GetSettings();
+				value.GetSettings().PropertyRegions.ItemCollectionValidate -= new EventHandler(OnRegionsValidated);
 				value.GetSettings().PropertyRegions.ItemCollectionValidate += new EventHandler(OnRegionsValidated);
+				composeButton.Enabled = true;
 			}
 		}
-		composeButton.Enabled = true;
 	}
 
 	private void OnPropertyValueChanged(object s, PropertyValueChangedEventArgs e)

@@ -235,7 +235,7 @@ sealed class MergeRegionEditor : UITypeEditor
 			}
 		}
 
-		if (GetBounds().GetMultiplier() == 0)
+		if (GetBounds() == null || GetBounds().GetMultiplier() == 0)
 		{
 			FromErrorValue(String.Format(Resource.CountOfReadIsNotSet, GetRegionName()), true, false);
 			

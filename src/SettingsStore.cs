@@ -132,6 +132,7 @@ internal sealed class SettingsStore {
     }
 
     private void ReadXML() {
+        XMLFileExisting();
         if (_XMLFileExisting) {
             // An existing file is taken as is, and no default entries are added to it.
             _XMLDoc = XDocument.Load(Path.Combine(DataDirectory, DataFileName));
@@ -201,7 +202,7 @@ internal sealed class SettingsStore {
             select item;
 
         // Same section and group layout as CreateXML, so a saved file matches a freshly created
-        // one apart from the sheets.
+        // one apart from the values and the sheets.
         foreach (XmlAttributeSetting ci in cfg) {
             if (oldnode == null || sectionName != ci.GetLabel() || tempguid != ci.GetIdentifier()) {
                 oldnode = new XElement(ci.GetLabel());
@@ -217,7 +218,7 @@ internal sealed class SettingsStore {
                 subSectionName = null;
             }
 
-            XAttribute tattr = new XAttribute(ci.GetAttributeName(), ci.GetDescription());
+            XAttribute tattr = new XAttribute(ci.GetAttributeName(), ci.GetAttributeValue());
             if (tempnode != null) {
                 tempnode.Add(tattr);
             } else {
@@ -343,9 +344,9 @@ internal sealed class SettingsStore {
         if (cv.GetLabel() == "S7ToExcelConfigurator_exe.Properties.Settings")
             strNode = string.Format("{0}/{1}/values", "ApplicationSettings", "S7ToExcelConfigurator_exe.Properties.Settings");
         else if (string.IsNullOrWhiteSpace(cv.GetGroupName()))
-            strNode = string.Format("{0}/{1}[@name='{2}']", "ApplicationSettings", "S7ToExcelConfigurator_exe.Properties.Settings", cv.GetLabel());
+            strNode = string.Format("{0}/{1}/{2}", "ApplicationSettings", "S7ToExcelConfigurator_exe.Properties.Settings", cv.GetLabel());
         else
-            strNode = string.Format("{0}/{1}/{2}[@name='{3}']", "ApplicationSettings", "S7ToExcelConfigurator_exe.Properties.Settings", cv.GetLabel(), cv.GetGroupName());
+            strNode = string.Format("{0}/{1}/{2}/{3}", "ApplicationSettings", "S7ToExcelConfigurator_exe.Properties.Settings", cv.GetLabel(), cv.GetGroupName());
 
         elem = this._XMLDoc.XPathSelectElement(strNode);
 

@@ -67,18 +67,18 @@ internal sealed class PlcValueFactory
         int arraySize = 0;
         errorMessage = null;
 
-        if (plcValue.Contains('['))
-        {
-            string[] split = plcValue.Split('[');
-
-            arraySize = Convert.ToInt32(split[1].Replace("]", string.Empty));
-            plcValue = split[0];
-        }
-
-        PlcAddress address = null;
-
         try
         {
+            if (plcValue.Contains('['))
+            {
+                string[] split = plcValue.Split('[');
+
+                arraySize = Convert.ToInt32(split[1].Replace("]", string.Empty));
+                plcValue = split[0];
+            }
+
+            PlcAddress address = null;
+
             address = PlcAddress.Parse(plcValueAdr);
             plcValue = plcValue.ToUpper();
 
@@ -163,7 +163,7 @@ internal sealed class PlcValueFactory
                 return new PlcSubscription(new PlcByte(PlcAddress.Parse(plcValueAdr)), Convert.ToByte(plcValue), cells, plcDataType, oper, null, PlcSubscription.AcknowledgeMode.Inactive);
         }
 
-        return new PlcSubscription(new PlcNull(PlcAddress.Parse(plcValueAdr)), plcValue, cells, plcDataType, oper, null, PlcSubscription.AcknowledgeMode.Inactive);
+        return new PlcSubscription(new PlcNull(PlcAddress.Parse(plcValueAdr == string.Empty ? "DB0.DBX0.0" : plcValueAdr)), plcValue, cells, plcDataType, oper, null, PlcSubscription.AcknowledgeMode.Inactive);
     }
 
     /// <summary>

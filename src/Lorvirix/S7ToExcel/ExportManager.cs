@@ -220,7 +220,10 @@ namespace Lorvirix.S7ToExcel
 				{
 					SetSheets(new List<SheetSync>());
 				}
-				GetSheets().Add(sheet);
+				if (!GetSheets().Contains(sheet))
+				{
+					GetSheets().Add(sheet);
+				}
 			}
 			return sheet;
 		}

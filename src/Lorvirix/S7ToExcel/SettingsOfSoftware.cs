@@ -73,7 +73,7 @@ namespace Lorvirix.S7ToExcel
 		{
 			SettingsOfSoftware tmp;
 
-			using (FileStream stream = new FileStream(Path.Combine(SavePathSettings, SettingsFileName), FileMode.Open, FileAccess.ReadWrite))
+			using (FileStream stream = new FileStream(Path.Combine(SavePathSettings, SettingsFileName), FileMode.Open, FileAccess.Read))
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(SettingsOfSoftware));
 
