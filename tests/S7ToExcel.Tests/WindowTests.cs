@@ -65,6 +65,26 @@ public class WindowTests
             TestSupport.Call(form, "LoadProjectFile", -1, template);
             Assert.Equal("template.xls", Tree(form).Nodes[0].Text);
             Assert.Equal("127.0.0.1", form.GetViewAt(0).CurrentSettings().PlcIPAddress);
+
+            TestSupport.Call(form, "LoadProjectFile", 0, Path.Combine(folder, "notes.txt"));
+            Assert.Equal(template, form.GetViewAt(0).CurrentSettings().TemplateFilePath);
+        });
+    }
+
+    [Fact]
+    public void AddedProjectsKeepTheirOwnNodesWhenOneIsLoaded()
+    {
+        string first = NewTemplate(out string folder);
+        string second = NewTemplate(out folder, "127.0.0.2");
+        TestSupport.WithWindow(form =>
+        {
+            ExportController.GetInstance().AddJob();
+            ExportController.GetInstance().LoadTemplate(first, 0);
+            ExportController.GetInstance().AddJob();
+            ExportController.GetInstance().LoadTemplate(second, 1);
+
+            Assert.Equal(new object[] { form.GetViewAt(0), form.GetViewAt(1) }, Tree(form).Nodes.Cast<TreeNode>().Select(node => node.Tag).ToArray());
+            Assert.Equal(second, form.GetViewAt(1).CurrentSettings().TemplateFilePath);
         });
     }
 
@@ -77,13 +97,22 @@ public class WindowTests
             ExportController.GetInstance().LoadTemplate(template, -1);
             TreeNode node = Tree(form).Nodes[0];
 
+            var compose = (ToolStripButton)TestSupport.Field(form, "composeButton");
+
             Tree(form).SelectedNode = node;
             Assert.IsType<ExcelOutputSettings>(Grid(form).SelectedObject);
             Assert.Equal(folder, ((ExcelOutputSettings)Grid(form).SelectedObject).DestinationPath);
+            Assert.False(compose.Enabled);
 
             Tree(form).SelectedNode = node.Nodes[0];
             Assert.IsType<SheetSettings>(Grid(form).SelectedObject);
             Assert.Equal(1, ((SheetSettings)Grid(form).SelectedObject).VariablesOfSheet.Count);
+            Assert.True(compose.Enabled);
+
+            Tree(form).SelectedNode = node;
+            Tree(form).SelectedNode = node.Nodes[0];
+            var regions = ((SheetSettings)Grid(form).SelectedObject).PropertyRegions;
+            Assert.Single(((Delegate)TestSupport.Field(regions, "ItemCollectionValidate")).GetInvocationList());
         });
     }
 
@@ -159,7 +188,7 @@ public class WindowTests
         TestSupport.WithWindow(form =>
         {
             ExportController.GetInstance().LoadTemplate(template, -1);
-            Tree(form).SelectedNode = Tree(form).Nodes[0];
+            Tree(form).SelectedNode = Tree(form).Nodes[0].Nodes[0];
             TestSupport.WriteTemplate(folder, TestSupport.Settings(folder, "127.0.0.2"), new[] { "Value", ConfigKeys.AddressPrefix + ",DB1.DBW0,INTEGER" });
 
             Click(form, "OnComposeClick");
@@ -176,6 +205,9 @@ public class WindowTests
         TestSupport.WithWindow(form =>
         {
             ExportController.GetInstance().LoadTemplate(template, -1);
+            ExportController.GetInstance().StartJobAt(1);
+            Assert.Equal("You need to have an existing hot folder before it can be filled.", TestSupport.Log(form).Last());
+
             Tree(form).SelectedNode = Tree(form).Nodes[0];
             int before = TestSupport.Log(form).Count(line => line == ResourceStrings.Get(-1266326008));
 
