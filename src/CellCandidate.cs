@@ -1020,7 +1020,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
     public void CopyFormula(HSSFWorkbook workbook, HSSFSheet sheet, HSSFCell source, HSSFCell target)
     {
         HSSFEvaluationWorkbook evaluationWorkbook = HSSFEvaluationWorkbook.Create(workbook);
-        FormulaTokenShifter shifter = new FormulaTokenShifter(NPOI.SS.SpreadsheetVersion.EXCEL2007);
+        FormulaTokenShifter shifter = new FormulaTokenShifter(NPOI.SS.SpreadsheetVersion.EXCEL97);
         // The formula is parsed in the context of the given sheet so that sheet-relative
         // references resolve there.
         Ptg[] parsedTokens = FormulaParser.Parse(source.CellFormula, evaluationWorkbook, FormulaType.Cell, workbook.GetSheetIndex(sheet.SheetName));

@@ -224,7 +224,7 @@ internal sealed class ExportController
 
                             Directory.CreateDirectory(destinationPath);
 
-                            valid = true;
+                            valid = ValidateJob(index);
                         }
                         catch (IOException iox)
                         {
@@ -800,7 +800,7 @@ internal sealed class ExportController
             return success;
         }
 
-        ShowMessage(LocalizationManager.Localize("An error occured while sending the request to the server. It is recommended to check this hotfolder (Context menu) ({0}).Continue?"), true, false, false);
+        ShowMessage(string.Format(LocalizationManager.Localize("An error occured while sending the request to the server. It is recommended to check this hotfolder (Context menu) ({0}).Continue?"), hotFolderController.TemplateFilePath), true, false, false);
         return success;
     }
 

@@ -428,6 +428,9 @@ internal sealed partial class PlcExcelExporter
 
 					int indexOfColon = previousPath.LastIndexOf('\\');
 
+					if (lastIndex <= indexOfColon)
+						lastIndex = previousPath.Length;
+
 					string patternWithoutExtension = previousPath.Substring(indexOfColon + 1, lastIndex - indexOfColon - 1);
 
 					if (patternWithoutExtension.Contains(fileName))
@@ -573,6 +576,8 @@ internal sealed partial class PlcExcelExporter
 
 		bool filenameEx = false;
 
+		bool exported = false;
+
 		try
 		{
 			usedSp = request.GetSections().Select(DelegateCache.SheetSelector ?? (DelegateCache.SheetSelector = DelegateCache.Instance.alh));
@@ -661,6 +666,7 @@ internal sealed partial class PlcExcelExporter
 			}
 			WriteWorkbook(destPath, value, CurrentSettings().OverrideExistingFile, isStarted, filenameEx);
 
+			exported = true;
 		}
 		catch (Exception error)
 		{
@@ -678,7 +684,7 @@ internal sealed partial class PlcExcelExporter
 		//Reseting FileRotation flag
 		if (CurrentSettings().IsRefreshPending())
 			CurrentSettings().SetRefreshPending(false);
-		return false;
+		return exported;
 	}
 
 	public void ExportOnce(ExportRequest request)
@@ -858,7 +864,7 @@ internal sealed partial class PlcExcelExporter
 
 
 			if (appendString.Length > allowedLength)
-				appendString = appendString.Substring(0, allowedLength - 1);
+				appendString = appendString.Substring(0, Math.Max(allowedLength - 1, 0));
 
 
 			fileName += ResourceStrings.abp(-1266325984) + appendString;
@@ -961,8 +967,9 @@ internal sealed partial class PlcExcelExporter
 
 			}
 		}
-		catch
+		catch (Exception error)
 		{
+			ExportController.GetInstance().ShowMessage(string.Format(ResourceStrings.abp(-1266326008), templatePath, error.Message), true, false, false);
 		}
 
 		isRotating = false;

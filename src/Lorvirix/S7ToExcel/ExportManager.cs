@@ -486,8 +486,9 @@ namespace Lorvirix.S7ToExcel
 				result = true;
 				ExportController.GetInstance().FlushLog();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				ExportController.GetInstance().ShowMessage(string.Format(ResourceStrings.GetString(-1266326008), fileName, ex.Message), true, false, false);
 			}
 			return result;
 		}
