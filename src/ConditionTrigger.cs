@@ -19,12 +19,6 @@ internal sealed class ConditionTrigger : PlcSubscription
         this.SetMode(Mode.Condition);
     }
 
-    public ConditionTrigger(IPlcValue value, object referenceValue, string name, SheetSync sheetSync, PlcBoolean acknowledgeFlag, AcknowledgeMode acknowledgeMode)
-        : base(value, referenceValue, name, sheetSync, acknowledgeFlag, acknowledgeMode)
-    {
-        this.SetMode(Mode.Condition);
-    }
-
     internal override void OnTick()
     {
         base.OnTick();
