@@ -9,27 +9,27 @@ internal sealed class Element
     private string name;
     private LocalizedItemCollection items = new LocalizedItemCollection();
 
-    public Element(string id, string name, IEnumerable<Attribute2> attributes)
+    public Element(string id, string name, IEnumerable<LocalizedItem> texts)
     {
         this.id = id;
         this.name = name;
-        foreach (Attribute2 attribute in attributes)
+        foreach (LocalizedItem text in texts)
         {
-            this.items.Add(attribute);
+            this.items.Add(text);
         }
     }
 
-    public string amd()
+    public string GetId()
     {
         return this.id;
     }
 
-    public string ame()
+    public string GetName()
     {
         return this.name;
     }
 
-    public LocalizedItemCollection amf()
+    public LocalizedItemCollection GetItems()
     {
         return this.items;
     }

@@ -2,21 +2,21 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using Lorvirix;
 
-internal sealed class LocalizedItemCollection : KeyedCollection<CultureInfo, Attribute2>
+internal sealed class LocalizedItemCollection : KeyedCollection<CultureInfo, LocalizedItem>
     {
         #region Own Methods
-        public Attribute2 AddItem(CultureInfo key, string name)
+        public LocalizedItem AddItem(CultureInfo key, string name)
         {
-            Attribute2 v = new Attribute2(key, name);
+            LocalizedItem v = new LocalizedItem(key, name);
 
             Add(v);
 
             return v;
         }
 
-        public Attribute2 AddItemByName(string key, string name)
+        public LocalizedItem AddItemByName(string key, string name)
         {
-            Attribute2 v = new Attribute2(key, name);
+            LocalizedItem v = new LocalizedItem(key, name);
 
             Add(v);
 
@@ -25,11 +25,11 @@ internal sealed class LocalizedItemCollection : KeyedCollection<CultureInfo, Att
         #endregion Own Methods
 
         #region Implementation of KeyedCollection abstraction
-        protected override CultureInfo GetKeyForItem(Attribute2 item)
+        protected override CultureInfo GetKeyForItem(LocalizedItem item)
         {
             Guard.DenyNull(item, nameof(item), false);
 
-            return item.getCultureInfo();
+            return item.GetCulture();
         }
         #endregion Implementation of KeyedCollection abstraction
     }

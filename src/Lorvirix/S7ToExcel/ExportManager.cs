@@ -803,7 +803,7 @@ namespace Lorvirix.S7ToExcel
 		/// <param name="ParameterName">Name des ersten Parameters.</param>
 		/// <param name="Parameters">Die Parameter, die zu dieser Auflistung gehören</param>
 		/// <returns></returns>
-		public Element AddGroup(string ParameterID, string ParameterName, IEnumerable<Attribute2> Parameters)
+		public Element AddGroup(string ParameterID, string ParameterName, IEnumerable<LocalizedItem> Parameters)
 		{
 			Element @out = new Element(ParameterID, ParameterName, Parameters);
 			this.Add(@out);
@@ -816,7 +816,7 @@ namespace Lorvirix.S7ToExcel
 		/// <param name="ParameterName">Name des ersten Parameters.</param>
 		/// <param name="Parameters">Die Parameter, die zu dieser Auflistung gehören</param>
 		/// <returns></returns>
-		public Element AddGroup(string ParameterID, string ParameterName, Attribute2[] Parameters)
+		public Element AddGroup(string ParameterID, string ParameterName, LocalizedItem[] Parameters)
 		{
 			Element @out = new Element(ParameterID, ParameterName, Parameters);
 			this.Add(@out);

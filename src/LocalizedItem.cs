@@ -4,28 +4,28 @@
  */
 using System.Globalization;
 
-internal sealed class Attribute2
+internal sealed class LocalizedItem
 {
     private CultureInfo culture;
     private string text;
 
-    public Attribute2(CultureInfo culture, string text)
+    public LocalizedItem(CultureInfo culture, string text)
     {
         this.culture = culture;
         this.text = text;
     }
 
-    public Attribute2(string cultureName, string text)
+    public LocalizedItem(string cultureName, string text)
         : this(FindCulture(cultureName), text)
     {
     }
 
-    public CultureInfo getCultureInfo()
+    public CultureInfo GetCulture()
     {
         return this.culture;
     }
 
-    public string gi()
+    public string GetText()
     {
         return this.text;
     }

@@ -33,27 +33,27 @@ internal sealed class LocalizationProvider : ILocalizationProvider
             ParameterGroupCollection elements = table[key].GetEntries();
             foreach (Element element in elements)
             {
-                if (element.ame() == fallback || element.amd() == fallback)
+                if (element.GetName() == fallback || element.GetId() == fallback)
                 {
-                    var items = element.amf();
+                    var items = element.GetItems();
                     if (items.Contains(culture))
                     {
-                        return items[culture].gi();
+                        return items[culture].GetText();
                     }
                 }
             }
             foreach (Element element in elements)
             {
-                LocalizedItemCollection items = element.amf();
-                foreach (Attribute2 item in items)
+                LocalizedItemCollection items = element.GetItems();
+                foreach (LocalizedItem item in items)
                 {
-                    if (ReferenceEquals(item.getCultureInfo(), culture) == false)
+                    if (ReferenceEquals(item.GetCulture(), culture) == false)
                     {
-                        if (item.gi() == fallback)
+                        if (item.GetText() == fallback)
                         {
                             if (items.Contains(culture))
                             {
-                                return items[culture].gi();
+                                return items[culture].GetText();
                             }
                         }
                     }
