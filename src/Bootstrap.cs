@@ -45,7 +45,7 @@ internal static partial class Bootstrap
         AssemblyResolver.Activate();
         if (HandlerHolder.Handler == null)
         {
-            HandlerHolder.Handler = new Action(HandlerHolder.Instance.zb);
+            HandlerHolder.Handler = new Action(HandlerHolder.Instance.InitializeVisualStyles);
         }
         HandlerHolder.Handler.Invoke();
         AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
@@ -262,7 +262,7 @@ internal static partial class Bootstrap
         public static Action Handler;
         public static readonly HandlerHolder Instance = new HandlerHolder();
 
-        internal void zb()
+        internal void InitializeVisualStyles()
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);

@@ -187,7 +187,7 @@ internal sealed partial class PlcExcelExporter
 
 	public bool AnySheetMatches()
 	{
-		return Workbook().GetSheets().Any(DelegateCache.ConflictPredicate ?? (DelegateCache.ConflictPredicate = DelegateCache.Instance.alh));
+		return Workbook().GetSheets().Any(DelegateCache.ConflictPredicate ?? (DelegateCache.ConflictPredicate = DelegateCache.Instance.IsSheetFull));
 	}
 
 	public int RowCount()
@@ -232,11 +232,8 @@ internal sealed partial class PlcExcelExporter
 		var tmp = new XElement(ResourceStrings.abp(-1266325535));
 		string catElement = null;
 
-		var _with1 = new XAttribute(ResourceStrings.abp(-1266325549), Id());
-		var _with2 = new XAttribute(ResourceStrings.abp(-1266325627), Title());
-
-		tmp.Add(_with1);
-		tmp.Add(_with2);
+		tmp.Add(new XAttribute(ResourceStrings.abp(-1266325549), Id()));
+		tmp.Add(new XAttribute(ResourceStrings.abp(-1266325627), Title()));
 
 		catElement = null;
 		XElement tmpCategoryElement = null;
@@ -253,9 +250,7 @@ internal sealed partial class PlcExcelExporter
 					tmp.Add(tmpCategoryElement);
 				}
 
-				var _with3 = new XAttribute(sp.GetAttributeName(), sp.GetAttributeValue());
-
-				tmpCategoryElement.Add(_with3);
+				tmpCategoryElement.Add(new XAttribute(sp.GetAttributeName(), sp.GetAttributeValue()));
 			}
 		}
 
@@ -264,7 +259,7 @@ internal sealed partial class PlcExcelExporter
 
 	public void ResetSheets()
 	{
-		Workbook().GetSheets().ForEach(DelegateCache.SheetResetAction ?? (DelegateCache.SheetResetAction = DelegateCache.Instance.ali));
+		Workbook().GetSheets().ForEach(DelegateCache.SheetResetAction ?? (DelegateCache.SheetResetAction = DelegateCache.Instance.StartInNewFile));
 	}
 
 	public void ApplyExportSettings()
@@ -580,7 +575,7 @@ internal sealed partial class PlcExcelExporter
 
 		try
 		{
-			usedSp = request.GetSections().Select(DelegateCache.SheetSelector ?? (DelegateCache.SheetSelector = DelegateCache.Instance.alh));
+			usedSp = request.GetSections().Select(DelegateCache.SheetSelector ?? (DelegateCache.SheetSelector = DelegateCache.Instance.SelectSheet));
 
 			destFilename = AppendSheetNames(destFilename, usedSp, CurrentSettings().AppendTriggerdSheetNames, CurrentSettings().OutputFormat);
 
@@ -926,7 +921,7 @@ internal sealed partial class PlcExcelExporter
 
 				controller.LogMessage(ResourceStrings.abp(-1266326232));
 
-				Workbook().GetSheets().ForEach(DelegateCache.SheetFinalizeAction ?? (DelegateCache.SheetFinalizeAction = DelegateCache.Instance.alj));
+				Workbook().GetSheets().ForEach(DelegateCache.SheetFinalizeAction ?? (DelegateCache.SheetFinalizeAction = DelegateCache.Instance.StartInRotatedFile));
 
 				if (appendMode && controller.IsBusy())
 					Workbook().SetKeepSourceFormat(false);
@@ -1142,12 +1137,12 @@ internal sealed partial class PlcExcelExporter
 		/// <summary>
 		/// The repeat region of the sheet is full.
 		/// </summary>
-		public bool alh(SheetSync sheet)
+		public bool IsSheetFull(SheetSync sheet)
 		{
 			return sheet.isDesignHidden;
 		}
 
-		public SheetSync alh(Tuple<SheetSync, List<Tuple<object, string, CellCandidate>>> section)
+		public SheetSync SelectSheet(Tuple<SheetSync, List<Tuple<object, string, CellCandidate>>> section)
 		{
 			return section.Item1;
 		}
@@ -1155,7 +1150,7 @@ internal sealed partial class PlcExcelExporter
 		/// <summary>
 		/// Starts the sheet in a new file.
 		/// </summary>
-		public void ali(SheetSync sheet)
+		public void StartInNewFile(SheetSync sheet)
 		{
 			sheet.isDesignHidden = false;
 			sheet.ReapplyCellPositions();
@@ -1164,9 +1159,9 @@ internal sealed partial class PlcExcelExporter
 		/// <summary>
 		/// Starts the sheet in the file that was rotated to, after the rows it already holds.
 		/// </summary>
-		public void alj(SheetSync sheet)
+		public void StartInRotatedFile(SheetSync sheet)
 		{
-			ali(sheet);
+			StartInNewFile(sheet);
 			sheet.RefreshRegionBindings();
 		}
 	}

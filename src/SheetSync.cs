@@ -550,7 +550,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     public bool ApplyTupleUpdates(List<Tuple<object, string /* cellAddr */, CellCandidate>> updates)
     {
         updates.ForEach(DelegateCache.TupleAction ?? (DelegateCache.TupleAction = DelegateCache.Instance.ApplyTuple));
-        foreach (CellCandidate xlsCell in GetCells().Where(DelegateCache.CellFilterAlt ?? (DelegateCache.CellFilterAlt = DelegateCache.Instance.MatchCellAlt)))
+        foreach (CellCandidate xlsCell in GetCells().Where(DelegateCache.CellWithoutValueFilter ?? (DelegateCache.CellWithoutValueFilter = DelegateCache.Instance.MatchCellWithoutValue)))
         {
             xlsCell.WriteValueToCell(null, null);
         }
@@ -1035,7 +1035,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         public static Func<CellBinding, bool> VariableRowFilter;
         public static Func<CellBinding, bool> VariableWriteFilter;
         public static Action<Tuple<object, string, CellCandidate>> TupleAction;
-        public static Func<CellCandidate, bool> CellFilterAlt;
+        public static Func<CellCandidate, bool> CellWithoutValueFilter;
         public static Func<CellCandidate, bool> CellValueFilter;
         public static Func<CellCandidate, bool> VisibleCellFilter;
         public static Func<CellBinding, bool> VariableSheetFilter;
@@ -1087,7 +1087,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         /// <summary>
         /// Cells without a PLC value: timestamps, template content and formulas.
         /// </summary>
-        public bool MatchCellAlt(CellCandidate cell)
+        public bool MatchCellWithoutValue(CellCandidate cell)
         {
             return cell.GetPlcValue() == null;
         }
