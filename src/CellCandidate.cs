@@ -553,19 +553,16 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
 
                 // Parse the start of the region definition.
                 int index = definition.IndexOf(ResourceStrings.GetString(-1266327940));
-                int num;
                 // The fields start two characters past the resource marker when it is found after
-                // position 0, and otherwise at 0; num and index end up equal either way.
+                // position 0, and otherwise at 0.
                 if (index > 0)
                 {
-                    num = index + 2;
-                    index = num;
+                    index = index + 2;
                 }
                 else
                 {
-                    num = 0;
+                    index = 0;
                 }
-                index = num;
 
                 string name = String.Empty;
                 if (index > 0)

@@ -124,7 +124,7 @@ sealed class MergeRegionEditor : UITypeEditor
 			
 			SetStartColumn(GetBounds().GetEndOffset());
 			
-			foreach (CellCandidate merged in GetSettings().GetCells().Where(Foundit))
+			foreach (CellCandidate merged in GetSettings().GetCells().Where(IsWithinBounds))
 			{
 				merged.SetRowStep(GetBounds().GetStartOffset());
 				merged.SetColumnStep(GetBounds().GetEndOffset());
@@ -148,7 +148,7 @@ sealed class MergeRegionEditor : UITypeEditor
 			
 			SetStartColumn(GetBounds().GetEndOffset());
 			
-			foreach (CellCandidate merged in GetSettings().GetCells().Where(Text))
+			foreach (CellCandidate merged in GetSettings().GetCells().Where(IsWithinBounds))
 			{
 				
 				merged.SetRowStep(GetBounds().GetStartOffset());
@@ -368,28 +368,13 @@ sealed class MergeRegionEditor : UITypeEditor
 
 		return new PollSettings(row2, col2, found);
 	}
-	private bool Foundit(CellCandidate instance)
+	private bool IsWithinBounds(CellCandidate cell)
 	{
-		CellCandidate act = instance;
-
-		bool result = act.GetCurrentRow() >= GetBounds().GetFirstRow() && act.GetCurrentRow() <= GetBounds().GetLastRow();
+		bool result = cell.GetCurrentRow() >= GetBounds().GetFirstRow() && cell.GetCurrentRow() <= GetBounds().GetLastRow();
 
 		if (result)
 		{
-			result = act.GetCurrentColumn() >= GetBounds().GetFirstColumn() && act.GetCurrentColumn() <= GetBounds().GetLastColumn();
-		}
-
-		return result;
-	}
-	private bool Text(CellCandidate instance)
-	{
-		CellCandidate act = instance;
-
-		bool result = act.GetCurrentRow() >= GetBounds().GetFirstRow() && act.GetCurrentRow() <= GetBounds().GetLastRow();
-
-		if (result)
-		{
-			result = act.GetCurrentColumn() >= GetBounds().GetFirstColumn() && act.GetCurrentColumn() <= GetBounds().GetLastColumn();
+			result = cell.GetCurrentColumn() >= GetBounds().GetFirstColumn() && cell.GetCurrentColumn() <= GetBounds().GetLastColumn();
 		}
 
 		return result;

@@ -77,9 +77,7 @@ namespace Lorvirix.S7ToExcel
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(SettingsOfSoftware));
 
-				SettingsOfSoftware obj = (SettingsOfSoftware)serializer.Deserialize(stream);
-
-				tmp = obj;
+				tmp = (SettingsOfSoftware)serializer.Deserialize(stream);
 			}
 
 			return tmp;
