@@ -12,32 +12,32 @@ using Lorvirix;
 #region Custom UI Editors
 sealed class MergeRegionEditor : UITypeEditor
 {
-	private SheetSync WorkingList;
+	private SheetSync Sheet;
 	private int RowOffset;
 	private int ColOffset;
 	private int ReadRowOffset;
 	private int ReadColOffset;
 	private ExcelAppendOptions ModifiedRegion;
 	private ScaledRange OriginalRegion;
-	private string PathToSelectSheet;
-	private string DisplayName;
+	private string RegionName;
+	private string SheetName;
 
 	public MergeRegionEditor(SheetSync rowsSource)
 	{
 		
-		WorkingList = rowsSource;
+		Sheet = rowsSource;
 		
 		InitializeProps();
 	}
 	public MergeRegionEditor(SheetSync rowsSource, ExcelAppendOptions region) : this(rowsSource.SheetName(), region.Region, region.RowOffset, region.ColOffset, region.CountOfReads)
 	{
 		
-		WorkingList = rowsSource;
+		Sheet = rowsSource;
 	}
 	public MergeRegionEditor(SheetSync rowsSource, ScaledRange region)
 	{
 		
-		WorkingList = rowsSource;
+		Sheet = rowsSource;
 		
 		SetBounds(region);
 		
@@ -93,27 +93,27 @@ sealed class MergeRegionEditor : UITypeEditor
 	}
 	public SheetSync GetSettings()
 	{
-		return WorkingList;
+		return Sheet;
 	}
 	public void SetSettings(SheetSync value)
 	{
-		WorkingList = value;
+		Sheet = value;
 	}
 	public string GetRegionName()
 	{
-		return PathToSelectSheet;
+		return RegionName;
 	}
 	public void SetRegionName(string value)
 	{
-		PathToSelectSheet = value;
+		RegionName = value;
 	}
 	public string GetSheetName()
 	{
-		return DisplayName;
+		return SheetName;
 	}
 	public void SetSheetName(string value)
 	{
-		DisplayName = value;
+		SheetName = value;
 	}
 	public void ApplyToSheet(HSSFSheet sheet)
 	{
@@ -176,12 +176,12 @@ sealed class MergeRegionEditor : UITypeEditor
 	}
 	public bool ComputeShift(HSSFSheet sheet)
 	{
-		PollSettings found = FromInputRow(GetBounds(), sheet);
+		CellPosition found = FindFreeCell(GetBounds(), sheet);
 
-		ReadRowOffset = found.GetInterval() - GetBounds().GetFirstRow();
-		ReadColOffset = found.GetCount() - GetBounds().GetFirstColumn();
+		ReadRowOffset = found.GetRow() - GetBounds().GetFirstRow();
+		ReadColOffset = found.GetColumn() - GetBounds().GetFirstColumn();
 
-		return found.IsEnabled();
+		return found.IsFound();
 	}
 
 
@@ -202,7 +202,7 @@ sealed class MergeRegionEditor : UITypeEditor
 
 		if (GetBounds() != null && (String.IsNullOrWhiteSpace(GetBounds().FormatRangeAddress()) || !GetBounds().GetSheetName().Contains(':')))
 		{
-			FromErrorValue(String.Format(Resource.OQLMergeIsNotSet, GetRegionName()), true, false);
+			ShowMessage(String.Format(Resource.OQLMergeIsNotSet, GetRegionName()), true, false);
 			
 			result = false;
 		}
@@ -211,25 +211,25 @@ sealed class MergeRegionEditor : UITypeEditor
 			
 			if (GetBounds().GetFirstRow() < 0 || GetBounds().GetFirstRow() > 63000)
 			{
-				FromErrorValue(String.Format(Resource.RowOffsetOutOfRange, GetRegionName()), true, false);
+				ShowMessage(String.Format(Resource.RowOffsetOutOfRange, GetRegionName()), true, false);
 				
 				result = false;
 			}
 			else if (GetBounds().GetLastRow() < 0 || GetBounds().GetLastRow() > 63000)
 			{
-				FromErrorValue(String.Format(Resource.ColumnOffsetOutOfRange, GetRegionName()), true, false);
+				ShowMessage(String.Format(Resource.ColumnOffsetOutOfRange, GetRegionName()), true, false);
 				
 				result = false;
 			}
 			else if (GetBounds().GetFirstColumn() < 0 || GetBounds().GetFirstColumn() > 250)
 			{
-				FromErrorValue(String.Format(Resource.MaxRowsOfSheetOutOfRange, GetRegionName()), true, false);
+				ShowMessage(String.Format(Resource.MaxRowsOfSheetOutOfRange, GetRegionName()), true, false);
 				
 				result = false;
 			}
 			else if (GetBounds().GetLastColumn() < 0 || GetBounds().GetLastColumn() > 250)
 			{
-				FromErrorValue(String.Format(Resource.MaxColumnsOfSheetOutOfRange, GetRegionName()), true, false);
+				ShowMessage(String.Format(Resource.MaxColumnsOfSheetOutOfRange, GetRegionName()), true, false);
 				
 				result = false;
 			}
@@ -237,7 +237,7 @@ sealed class MergeRegionEditor : UITypeEditor
 
 		if (GetBounds() == null || GetBounds().GetMultiplier() == 0)
 		{
-			FromErrorValue(String.Format(Resource.CountOfReadIsNotSet, GetRegionName()), true, false);
+			ShowMessage(String.Format(Resource.CountOfReadIsNotSet, GetRegionName()), true, false);
 			
 			result = false;
 		}
@@ -254,20 +254,20 @@ sealed class MergeRegionEditor : UITypeEditor
 			CountOfReads = GetBounds() != null ? GetBounds().GetMultiplier() : 0
 		};
 	}
-	private void FromErrorValue(string message1, bool result, bool useMessageBox1)
+	private void ShowMessage(string message, bool ispri, bool alwaysState)
 	{
-		ExportController.GetInstance().ShowMessage(message1, result, false, useMessageBox1);
+		ExportController.GetInstance().ShowMessage(message, ispri, false, alwaysState);
 		
 		return;
 	}
-	private void Region(string descrForEditor)
+	private void ShowDebugMessage(string descrForEditor)
 	{
 		if (ExportController.DebugLogging)
 		{
-			FromErrorValue(descrForEditor, false, true);
+			ShowMessage(descrForEditor, false, true);
 		}
 	}
-	private PollSettings FromInputRow(ScaledRange entry, HSSFSheet first)
+	private CellPosition FindFreeCell(ScaledRange entry, HSSFSheet first)
 	{
 		int row = entry.GetFirstRow();
 		int col = entry.GetFirstColumn();
@@ -366,7 +366,7 @@ sealed class MergeRegionEditor : UITypeEditor
 			col2 = entry.GetFirstColumn();
 		}
 
-		return new PollSettings(row2, col2, found);
+		return new CellPosition(row2, col2, found);
 	}
 	private bool IsWithinBounds(CellCandidate cell)
 	{
