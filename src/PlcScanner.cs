@@ -206,12 +206,12 @@ internal sealed class PlcScanner {
 					var ri = new List<Tuple<object, string, CellCandidate>>();
 					foreach (CellCandidate userDataSeriesItem in column.GetFilteredCells()) {
 						IPlcValue value = userDataSeriesItem.GetPlcValue();
-						object o1 = value.Value;
-						string o2 = null;
+						object readValue = value.Value;
+						string statusText = null;
 						if ((value.Status.Code != 0)) {
-							o2 = value.Status.Text;
+							statusText = value.Status.Text;
 						}
-						ri.Add(new Tuple<object, String, CellCandidate>(o1, o2, userDataSeriesItem));
+						ri.Add(new Tuple<object, String, CellCandidate>(readValue, statusText, userDataSeriesItem));
 					}
 					c.Add(new Tuple<SheetSync, List<Tuple<object, string, CellCandidate>>>(column, ri));
 				}

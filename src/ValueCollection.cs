@@ -22,33 +22,33 @@ internal sealed class ValueCollection : System.Collections.CollectionBase, ICust
     private EventHandler CollectionOnValidate;
     public void AddValidated(EventHandler e)
     {
-        EventHandler handler2;
+        EventHandler snapshot;
         EventHandler comparand = this.CollectionOnValidate;
         // Lock-free subscribe: combine the handler with the snapshot. CompareExchange stores the
         // result only if the field still equals that snapshot; otherwise the loop retries with the
         // newer value, so two threads subscribing at once never drop each other's handler.
         do
         {
-            handler2 = comparand;
-            EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, e);
-            comparand = Interlocked.CompareExchange<EventHandler>(ref this.CollectionOnValidate, handler3, handler2);
+            snapshot = comparand;
+            EventHandler combined = (EventHandler)Delegate.Combine(snapshot, e);
+            comparand = Interlocked.CompareExchange<EventHandler>(ref this.CollectionOnValidate, combined, snapshot);
         }
-        while (comparand != handler2);
+        while (comparand != snapshot);
     }
 
     public void RemoveValidated(EventHandler e)
     {
-        EventHandler handler2;
+        EventHandler snapshot;
         EventHandler comparand = this.CollectionOnValidate;
         // Same retry loop as AddValidated, but with Delegate.Remove. Removing a handler that was
         // never added leaves the chain unchanged.
         do
         {
-            handler2 = comparand;
-            EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, e);
-            comparand = Interlocked.CompareExchange<EventHandler>(ref this.CollectionOnValidate, handler3, handler2);
+            snapshot = comparand;
+            EventHandler remaining = (EventHandler)Delegate.Remove(snapshot, e);
+            comparand = Interlocked.CompareExchange<EventHandler>(ref this.CollectionOnValidate, remaining, snapshot);
         }
-        while (comparand != handler2);
+        while (comparand != snapshot);
     }
 
     protected override void OnValidate(object e)
