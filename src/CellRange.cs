@@ -9,13 +9,13 @@ public abstract class CellRange
     int lastRow;
     int firstColumn;
     int lastColumn;
-    int endOffset;
-    int startOffset;
-    string sheetName;
+    int columnOffset;
+    int rowOffset;
+    string rangeText;
     #endregion Fields
 
     #region Construction
-    internal CellRange(string firstCell, string lastCell, int startOffset, int endOffset)
+    internal CellRange(string firstCell, string lastCell, int rowOffset, int columnOffset)
     {
         var first = ParseCellCoordinates(firstCell);
         var last = ParseCellCoordinates(lastCell);
@@ -25,13 +25,13 @@ public abstract class CellRange
         lastRow = last[0];
         lastColumn = last[1];
 
-        this.startOffset = startOffset;
-        this.endOffset = endOffset;
+        this.rowOffset = rowOffset;
+        this.columnOffset = columnOffset;
     }
 
-    internal CellRange(string range, int startOffset, int endOffset)
+    internal CellRange(string range, int rowOffset, int columnOffset)
     {
-        this.sheetName = range;
+        this.rangeText = range;
 
         if (!string.IsNullOrWhiteSpace(range))
         {
@@ -59,22 +59,22 @@ public abstract class CellRange
             firstRow = firstColumn = lastRow = lastColumn = -1;
         }
 
-        this.startOffset = startOffset;
-        this.endOffset = endOffset;
+        this.rowOffset = rowOffset;
+        this.columnOffset = columnOffset;
     }
 
     internal CellRange()
     {
     }
 
-    internal CellRange(int firstRow, int lastRow, int firstColumn, int lastColumn, int startOffset, int endOffset)
+    internal CellRange(int firstRow, int lastRow, int firstColumn, int lastColumn, int rowOffset, int columnOffset)
     {
         this.lastColumn = lastColumn;
         this.lastRow = lastRow;
         this.firstColumn = firstColumn;
         this.firstRow = firstRow;
-        this.startOffset = startOffset;
-        this.endOffset = endOffset;
+        this.rowOffset = rowOffset;
+        this.columnOffset = columnOffset;
     }
     #endregion
 
@@ -119,29 +119,29 @@ public abstract class CellRange
         this.firstRow = firstRow;
     }
 
-    public int GetStartOffset()
+    public int GetRowOffset()
     {
-        return startOffset;
+        return rowOffset;
     }
 
-    public void SetStartOffset(int startOffset)
+    public void SetRowOffset(int rowOffset)
     {
-        this.startOffset = startOffset;
+        this.rowOffset = rowOffset;
     }
 
-    public int GetEndOffset()
+    public int GetColumnOffset()
     {
-        return endOffset;
+        return columnOffset;
     }
 
-    public void SetEndOffset(int endOffset)
+    public void SetColumnOffset(int columnOffset)
     {
-        this.endOffset = endOffset;
+        this.columnOffset = columnOffset;
     }
 
-    public string GetSheetName()
+    public string GetRangeText()
     {
-        return sheetName;
+        return rangeText;
     }
     #endregion Gets/Sets/Rules
 

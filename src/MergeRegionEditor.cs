@@ -41,8 +41,8 @@ sealed class MergeRegionEditor : UITypeEditor
 		
 		SetBounds(region);
 		
-		RowOffset = region.GetStartOffset();
-		ColOffset = region.GetEndOffset();
+		RowOffset = region.GetRowOffset();
+		ColOffset = region.GetColumnOffset();
 		
 		InitializeProps();
 	}
@@ -67,11 +67,11 @@ sealed class MergeRegionEditor : UITypeEditor
 	{
 		OriginalRegion = value;
 	}
-	public int GetStartRow()
+	public int GetRowOffset()
 	{
 		return RowOffset;
 	}
-	public void SetStartRow(int value)
+	public void SetRowOffset(int value)
 	{
 		RowOffset = value;
 	}
@@ -83,19 +83,19 @@ sealed class MergeRegionEditor : UITypeEditor
 	{
 		ModifiedRegion = value;
 	}
-	public int GetStartColumn()
+	public int GetColumnOffset()
 	{
 		return ColOffset;
 	}
-	public void SetStartColumn(int value)
+	public void SetColumnOffset(int value)
 	{
 		ColOffset = value;
 	}
-	public SheetSync GetSettings()
+	public SheetSync GetSheet()
 	{
 		return Sheet;
 	}
-	public void SetSettings(SheetSync value)
+	public void SetSheet(SheetSync value)
 	{
 		Sheet = value;
 	}
@@ -120,15 +120,15 @@ sealed class MergeRegionEditor : UITypeEditor
 		if (GetBounds() != null)
 		{
 			
-			SetStartRow(GetBounds().GetStartOffset());
+			SetRowOffset(GetBounds().GetRowOffset());
 			
-			SetStartColumn(GetBounds().GetEndOffset());
+			SetColumnOffset(GetBounds().GetColumnOffset());
 			
-			foreach (CellCandidate merged in GetSettings().GetCells().Where(IsWithinBounds))
+			foreach (CellCandidate merged in GetSheet().GetCells().Where(IsWithinBounds))
 			{
-				merged.SetRowStep(GetBounds().GetStartOffset());
-				merged.SetColumnStep(GetBounds().GetEndOffset());
-				merged.SetRepeatCount(GetBounds().GetMultiplier());
+				merged.SetRowStep(GetBounds().GetRowOffset());
+				merged.SetColumnStep(GetBounds().GetColumnOffset());
+				merged.SetRepeatCount(GetBounds().GetCountOfReads());
 			}
 		}
 	}
@@ -144,22 +144,22 @@ sealed class MergeRegionEditor : UITypeEditor
 			result = ComputeShift(sheet);
 
 			
-			SetStartRow(GetBounds().GetStartOffset());
+			SetRowOffset(GetBounds().GetRowOffset());
 			
-			SetStartColumn(GetBounds().GetEndOffset());
+			SetColumnOffset(GetBounds().GetColumnOffset());
 			
-			foreach (CellCandidate merged in GetSettings().GetCells().Where(IsWithinBounds))
+			foreach (CellCandidate merged in GetSheet().GetCells().Where(IsWithinBounds))
 			{
 				
-				merged.SetRowStep(GetBounds().GetStartOffset());
-				merged.SetColumnStep(GetBounds().GetEndOffset());
+				merged.SetRowStep(GetBounds().GetRowOffset());
+				merged.SetColumnStep(GetBounds().GetColumnOffset());
 				
 				if (!MainForm.IsShuttingDown || MainForm.IsRefreshing || MainForm.IsFileDialogActive)
 				{
 					merged.SetCurrentColumn(merged.GetCurrentColumn() + ReadColOffset);
 					merged.SetCurrentRow(merged.GetCurrentRow() + ReadRowOffset);
 				}
-				merged.SetRepeatCount(GetBounds().GetMultiplier());
+				merged.SetRepeatCount(GetBounds().GetCountOfReads());
 			}
 
 			if (MainForm.IsRefreshing)
@@ -200,7 +200,7 @@ sealed class MergeRegionEditor : UITypeEditor
 		
 		bool result = true;
 
-		if (GetBounds() != null && (String.IsNullOrWhiteSpace(GetBounds().FormatRangeAddress()) || !GetBounds().GetSheetName().Contains(':')))
+		if (GetBounds() != null && (String.IsNullOrWhiteSpace(GetBounds().FormatRangeAddress()) || !GetBounds().GetRangeText().Contains(':')))
 		{
 			ShowMessage(String.Format(Resource.OQLMergeIsNotSet, GetRegionName()), true, false);
 			
@@ -235,7 +235,7 @@ sealed class MergeRegionEditor : UITypeEditor
 			}
 		}
 
-		if (GetBounds() == null || GetBounds().GetMultiplier() == 0)
+		if (GetBounds() == null || GetBounds().GetCountOfReads() == 0)
 		{
 			ShowMessage(String.Format(Resource.CountOfReadIsNotSet, GetRegionName()), true, false);
 			
@@ -249,9 +249,9 @@ sealed class MergeRegionEditor : UITypeEditor
 		ModifiedRegion = new ExcelAppendOptions()
 		{
 			Region = GetBounds() != null ? GetBounds().FormatRangeAddress() : String.Empty,
-			RowOffset = GetStartRow(),
-			ColOffset = GetStartColumn(),
-			CountOfReads = GetBounds() != null ? GetBounds().GetMultiplier() : 0
+			RowOffset = GetRowOffset(),
+			ColOffset = GetColumnOffset(),
+			CountOfReads = GetBounds() != null ? GetBounds().GetCountOfReads() : 0
 		};
 	}
 	private void ShowMessage(string message, bool ispri, bool alwaysState)
@@ -276,7 +276,7 @@ sealed class MergeRegionEditor : UITypeEditor
 		int col2 = entry.GetFirstColumn();
 		bool found = false;
 
-		int maxRows1 = entry.GetMultiplier();
+		int maxRows1 = entry.GetCountOfReads();
 		
 		if (maxRows1 <= 0)
 		{
@@ -299,16 +299,16 @@ sealed class MergeRegionEditor : UITypeEditor
 				
 				row2 = row;
 				
-				col2 = col + r * entry.GetEndOffset();
+				col2 = col + r * entry.GetColumnOffset();
 				found = true;
 				break;
 			}
 
-			int final = entry.GetLastColumn() + entry.GetEndOffset() * entry.GetMultiplier();
+			int final = entry.GetLastColumn() + entry.GetColumnOffset() * entry.GetCountOfReads();
 			
-			int j = entry.GetFirstColumn() + r * entry.GetEndOffset();
+			int j = entry.GetFirstColumn() + r * entry.GetColumnOffset();
 			
-			for ( ; entry.GetEndOffset() >= 0 ? j <= final : j > final; j += (entry.GetEndOffset() == 0) ? entry.ColumnCount() : entry.GetEndOffset())
+			for ( ; entry.GetColumnOffset() >= 0 ? j <= final : j > final; j += (entry.GetColumnOffset() == 0) ? entry.ColumnCount() : entry.GetColumnOffset())
 			{
 				try
 				{
@@ -353,11 +353,11 @@ sealed class MergeRegionEditor : UITypeEditor
 				catch (InvalidOperationException) { }
 			}
             
-			if (entry.GetStartOffset() == 0)
+			if (entry.GetRowOffset() == 0)
 			{
 				break;
 			}
-			row += entry.GetStartOffset();
+			row += entry.GetRowOffset();
 		}
 
 		if (!found)

@@ -1,72 +1,51 @@
 internal sealed class ScaledRange : CellRange
 {
-    int multiplier = -1;
+    int countOfReads = -1;
 
 
     public ScaledRange() : base()
     {
     }
-    public ScaledRange(int firstRow, int lastRow, int firstColumn, int lastColumn, int startOffset, int endOffset, int multiplier) : base(firstRow, lastRow, firstColumn, lastColumn, startOffset, endOffset)
+    public ScaledRange(int firstRow, int lastRow, int firstColumn, int lastColumn, int rowOffset, int columnOffset, int countOfReads) : base(firstRow, lastRow, firstColumn, lastColumn, rowOffset, columnOffset)
     {
-        this.SetMultiplier(multiplier);
+        this.SetCountOfReads(countOfReads);
     }
-    public ScaledRange(string start, string end, int startOffset, int endOffset, int multiplier) : base(start, end, startOffset, endOffset)
+    public ScaledRange(string start, string end, int rowOffset, int columnOffset, int countOfReads) : base(start, end, rowOffset, columnOffset)
     {
-        this.SetMultiplier(multiplier);
+        this.SetCountOfReads(countOfReads);
     }
-    public ScaledRange(string start, int startOffset, int endOffset, int multiplier) : base(start, startOffset, endOffset)
+    public ScaledRange(string start, int rowOffset, int columnOffset, int countOfReads) : base(start, rowOffset, columnOffset)
     {
-        this.SetMultiplier(multiplier);
-    }
-
-    public int GetMultiplier()
-    {
-        return this.multiplier;
-    }
-    public void SetMultiplier(int multiplier)
-    {
-        this.multiplier = multiplier;
+        this.SetCountOfReads(countOfReads);
     }
 
-    /// <summary>
-    /// The four parts of a region directive after its name: range, row offset, column offset and
-    /// count of reads.
-    /// </summary>
-    public string GetLeft()
+    public int GetCountOfReads()
     {
-        return this.FormatRangeAddress();
+        return this.countOfReads;
     }
-    public int GetTop()
+    public void SetCountOfReads(int countOfReads)
     {
-        return this.GetStartOffset();
-    }
-    public int GetRight()
-    {
-        return this.GetEndOffset();
-    }
-    public int GetBottom()
-    {
-        return this.GetMultiplier();
+        this.countOfReads = countOfReads;
     }
 
     public int GetUpperBound()
     {
         int bound = this.GetFirstRow();
-        if (this.GetStartOffset() < 0)
+        if (this.GetRowOffset() < 0)
         {
-            bound = this.GetLastRow() + (this.GetStartOffset() * this.GetMultiplier());
+            bound = this.GetLastRow() + (this.GetRowOffset() * this.GetCountOfReads());
         }
         return bound;
     }
     public int GetLowerBound()
     {
-        int bound = this.GetLastRow() + (this.GetStartOffset() * this.GetMultiplier());
+        int bound = this.GetLastRow() + (this.GetRowOffset() * this.GetCountOfReads());
 
-        if (this.GetStartOffset() < 0)
+        if (this.GetRowOffset() < 0)
         {
             bound = this.GetLastRow();
         }
-        else if (this.GetMultiplier() == -1)
+        else if (this.GetCountOfReads() == -1)
         {
             bound = 63000;
         }
@@ -74,24 +53,24 @@ internal sealed class ScaledRange : CellRange
         return bound;
     }
 
-    public int GetAltUpperBound()
+    public int GetLeftBound()
     {
         int bound = this.GetFirstColumn();
-        if (this.GetEndOffset() < 0)
+        if (this.GetColumnOffset() < 0)
         {
-            bound = this.GetLastColumn() + (this.GetEndOffset() * this.GetMultiplier());
+            bound = this.GetLastColumn() + (this.GetColumnOffset() * this.GetCountOfReads());
         }
 
         return bound;
     }
-    public int GetAltLowerBound()
+    public int GetRightBound()
     {
-        int bound = this.GetLastColumn() + (this.GetEndOffset() * this.GetMultiplier());
-        if (this.GetEndOffset() < 0)
+        int bound = this.GetLastColumn() + (this.GetColumnOffset() * this.GetCountOfReads());
+        if (this.GetColumnOffset() < 0)
         {
             bound = this.GetLastColumn();
         }
-        else if (this.GetMultiplier() == -1)
+        else if (this.GetCountOfReads() == -1)
         {
             bound = 250;
         }

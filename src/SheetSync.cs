@@ -376,9 +376,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         ResetCellPositions();
         foreach (MergeRegionEditor region in GetRegions())
         {
-            if (region.GetSettings() == null)
+            if (region.GetSheet() == null)
             {
-                region.SetSettings(this);
+                region.SetSheet(this);
             }
             region.ApplyToSheet(GetSheet());
         }
@@ -398,9 +398,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
 
         foreach (MergeRegionEditor region in GetRegions())
         {
-            if (region.GetSettings() == null)
+            if (region.GetSheet() == null)
             {
-                region.SetSettings(this);
+                region.SetSheet(this);
             }
             if (!region.ApplyToSheetWithShift(GetWorkbookSheet()))
             {
@@ -757,13 +757,13 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             {
                 RegionContext context = new RegionContext();
                 context.Region = editor;
-                if (context.Region.GetSettings() == null)
+                if (context.Region.GetSheet() == null)
                 {
-                    context.Region.SetSettings(GetWorkbook().GetSheets().Where(context.Matches).FirstOrDefault());
+                    context.Region.SetSheet(GetWorkbook().GetSheets().Where(context.Matches).FirstOrDefault());
                 }
-                if (context.Region.GetSettings() != null)
+                if (context.Region.GetSheet() != null)
                 {
-                    if (context.Region.GetStartColumn() != 0 || context.Region.GetStartRow() != 0)
+                    if (context.Region.GetColumnOffset() != 0 || context.Region.GetRowOffset() != 0)
                     {
                         if (regionVariables.Count >= 1 && regionVariables.Count > index)
                         {
@@ -772,17 +772,17 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                             string text = string.Empty;
                             if (binding.GetDescription() != SheetName() || binding.GetAlias() != binding.GetDescription())
                             {
-                                text = string.Format(ResourceStrings.Get(-1266331489), context.Region.GetSettings().SheetName(), context.Region.GetBounds().GetLeft(), context.Region.GetBounds().GetTop(), context.Region.GetBounds().GetRight(), context.Region.GetBounds().GetBottom());
+                                text = string.Format(ResourceStrings.Get(-1266331489), context.Region.GetSheet().SheetName(), context.Region.GetBounds().FormatRangeAddress(), context.Region.GetBounds().GetRowOffset(), context.Region.GetBounds().GetColumnOffset(), context.Region.GetBounds().GetCountOfReads());
                             }
                             else
                             {
-                                text = string.Format(ResourceStrings.Get(-1266331517), context.Region.GetSettings().SheetName(), context.Region.GetBounds().GetLeft(), context.Region.GetBounds().GetTop(), context.Region.GetBounds().GetRight(), context.Region.GetBounds().GetBottom());
+                                text = string.Format(ResourceStrings.Get(-1266331517), context.Region.GetSheet().SheetName(), context.Region.GetBounds().FormatRangeAddress(), context.Region.GetBounds().GetRowOffset(), context.Region.GetBounds().GetColumnOffset(), context.Region.GetBounds().GetCountOfReads());
                             }
                             ConfigureBinding(text, binding.GetDescription(), binding);
                         }
                         else
                         {
-                            string text = string.Format(ResourceStrings.Get(-1266331517), context.Region.GetSettings().SheetName(), context.Region.GetBounds().GetLeft(), context.Region.GetBounds().GetTop(), context.Region.GetBounds().GetRight(), context.Region.GetBounds().GetBottom());
+                            string text = string.Format(ResourceStrings.Get(-1266331517), context.Region.GetSheet().SheetName(), context.Region.GetBounds().FormatRangeAddress(), context.Region.GetBounds().GetRowOffset(), context.Region.GetBounds().GetColumnOffset(), context.Region.GetBounds().GetCountOfReads());
                             AddSheetVariable(text, context.Region.GetRegionName());
                         }
                     }

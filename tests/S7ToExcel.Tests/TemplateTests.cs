@@ -52,7 +52,7 @@ public class TemplateTests
             Assert.Equal(string.Format(Resource.CountOfReadIsNotSet, string.Empty), TestSupport.Log(form).Last());
 
             var blank = new ScaledRange(string.Empty, 1, 2, 3);
-            Assert.Equal(new[] { -1, -1, 1, 2 }, new[] { blank.GetFirstRow(), blank.GetLastColumn(), blank.GetStartOffset(), blank.GetEndOffset() });
+            Assert.Equal(new[] { -1, -1, 1, 2 }, new[] { blank.GetFirstRow(), blank.GetLastColumn(), blank.GetRowOffset(), blank.GetColumnOffset() });
 
             CellCandidate value = sheet.GetCells().First(cell => cell.GetPlcValue() != null);
             value.GetCell().SetCellValue(5.0);
