@@ -377,26 +377,26 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             commandType = ConfigKeys.EmptyValue;
             configured = false;
         }
-        else if (expression.StartsWith(ConfigKeys.ProtocolKey))
+        else if (expression.StartsWith(ConfigKeys.PlcIpAddressKey))
         {
-            // The text after the key becomes the sheet name in the config, forces a region
+            // The text after the key becomes the PLC IP address in the config, forces a region
             // rebuild, and sets the static default sheet name shared by all sheets.
-            GetContext().GetWorkbook().GetSettings().SetSheetName(expression.Replace(ConfigKeys.ProtocolKey, String.Empty));
+            GetContext().GetWorkbook().GetSettings().SetPlcIpAddress(expression.Replace(ConfigKeys.PlcIpAddressKey, String.Empty));
             GetContext().SetNeedsRegionRebuild(true);
             SheetSync.defaultSheetName = GetContext().SheetName();
-            context.FindOrCreateVariable(this, ConfigKeys.ProtocolKey, false);
-        }
-        else if (expression.StartsWith(ConfigKeys.SlotKey))
-        {
-            // Convert.ToInt32 throws on non-numeric text and nothing here catches it, so the
-            // exception leaves the constructor; the rack branch behaves the same way.
-            GetContext().GetWorkbook().GetSettings().SetSlot(Convert.ToInt32(expression.Replace(ConfigKeys.SlotKey, String.Empty)));
-            context.FindOrCreateVariable(this, ConfigKeys.SlotKey, false);
+            context.FindOrCreateVariable(this, ConfigKeys.PlcIpAddressKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.RackKey))
         {
+            // Convert.ToInt32 throws on non-numeric text and nothing here catches it, so the
+            // exception leaves the constructor; the slot branch behaves the same way.
             GetContext().GetWorkbook().GetSettings().SetRack(Convert.ToInt32(expression.Replace(ConfigKeys.RackKey, String.Empty)));
             context.FindOrCreateVariable(this, ConfigKeys.RackKey, false);
+        }
+        else if (expression.StartsWith(ConfigKeys.SlotKey))
+        {
+            GetContext().GetWorkbook().GetSettings().SetSlot(Convert.ToInt32(expression.Replace(ConfigKeys.SlotKey, String.Empty)));
+            context.FindOrCreateVariable(this, ConfigKeys.SlotKey, false);
         }
         else if (expression.StartsWith(ConfigKeys.DeviceTypeKey))
         {
@@ -405,22 +405,22 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             GetContext().GetWorkbook().GetSettings().SetDeviceType(ParseDeviceType(expression.Replace(ConfigKeys.DeviceTypeKey, String.Empty)));
             context.FindOrCreateVariable(this, ConfigKeys.DeviceTypeKey, false);
         }
-        else if (expression.StartsWith(ConfigKeys.ExportFolderKey))
+        else if (expression.StartsWith(ConfigKeys.DestinationPathKey))
         {
             // Reads the original cell text, not the lower-cased expression, so the value keeps its
             // case; the key's length is cut off and surrounding spaces are trimmed.
-            string sourceText = cell.StringCellValue.Substring(ConfigKeys.ExportFolderKey.Length).Trim();
-            GetContext().GetWorkbook().GetSettings().SetSourceText(sourceText);
-            context.FindOrCreateVariable(this, ConfigKeys.ExportFolderKey, false);
+            string sourceText = cell.StringCellValue.Substring(ConfigKeys.DestinationPathKey.Length).Trim();
+            GetContext().GetWorkbook().GetSettings().SetDestinationPath(sourceText);
+            context.FindOrCreateVariable(this, ConfigKeys.DestinationPathKey, false);
         }
-        else if (expression.StartsWith(ConfigKeys.ReplacementToken))
+        else if (expression.StartsWith(ConfigKeys.FileNameKey))
         {
             // The token also comes from the original text; the binding is registered under the
             // token in the config and in the workbook's binding list.
-            string token = GetCell().StringCellValue.Substring(ConfigKeys.ReplacementToken.Length).Trim();
+            string token = GetCell().StringCellValue.Substring(ConfigKeys.FileNameKey.Length).Trim();
             GetContext().GetWorkbook().GetSettings().AssignBinding(token, this);
             GetContext().GetWorkbook().ApplySettings(this);
-            context.FindOrCreateVariable(this, ConfigKeys.ReplacementToken, false);
+            context.FindOrCreateVariable(this, ConfigKeys.FileNameKey, false);
         }
         else if (expression.StartsWith(ResourceStrings.GetString(-1266327761)))
         {
@@ -429,21 +429,21 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             if (!PlcSubscription.PendingCells.Exists(IsSameCell))
                 PlcSubscription.PendingCells.Add(GetCell());
 
-            if (expression.StartsWith(ConfigKeys.ConnectionKey))
+            if (expression.StartsWith(ConfigKeys.TriggerKey))
             {
-                expression = expression.Replace(ConfigKeys.ConnectionKey, String.Empty);
+                expression = expression.Replace(ConfigKeys.TriggerKey, String.Empty);
                 // Replaces the sheet's trigger with a new subscription built from the rest of the
                 // text; the interval and mode directives change this trigger, so it must exist
                 // before they are configured.
                 GetContext().SetTrigger(CreateSubscription(expression));
-                context.FindOrCreateVariable(this, ConfigKeys.ConnectionKey, false);
+                context.FindOrCreateVariable(this, ConfigKeys.TriggerKey, false);
             }
-            else if (expression.StartsWith(ConfigKeys.SourceKey))
+            else if (expression.StartsWith(ConfigKeys.IntervalKey))
             {
                 int interval = -1;
                 // A non-numeric interval shows a message and returns early, which skips the
                 // merged-cell handling and the variable registration.
-                if (!int.TryParse(expression.Replace(ConfigKeys.SourceKey, String.Empty), out interval))
+                if (!int.TryParse(expression.Replace(ConfigKeys.IntervalKey, String.Empty), out interval))
                 {
                     ExportController.GetInstance().ShowMessage(string.Concat(new object[] { ResourceStrings.GetString(-1266327780), expression, ResourceStrings.GetString(-1266327571), GetCell().Sheet.SheetName, ResourceStrings.GetString(-1266327589), GetCell().RowIndex }), true, false, false);
                     return false;
@@ -451,12 +451,12 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
                 // GetTrigger must be non-null here, and within this class only the connection
                 // branch above sets it.
                 GetContext().GetTrigger().SetInterval(interval);
-                context.FindOrCreateVariable(this, ConfigKeys.SourceKey, false);
+                context.FindOrCreateVariable(this, ConfigKeys.IntervalKey, false);
             }
-            else if (expression.StartsWith(ConfigKeys.AutoStartKey))
+            else if (expression.StartsWith(ConfigKeys.TriggerModeKey))
             {
                 int mode = -1;
-                if (!int.TryParse(expression.Replace(ConfigKeys.AutoStartKey, String.Empty), out mode))
+                if (!int.TryParse(expression.Replace(ConfigKeys.TriggerModeKey, String.Empty), out mode))
                 {
                     ExportController.GetInstance().ShowMessage(string.Concat(new object[] { ResourceStrings.GetString(-1266327601), expression, ResourceStrings.GetString(-1266327571), GetCell().Sheet.SheetName, ResourceStrings.GetString(-1266327589), GetCell().RowIndex }), true, false, false);
                     return false;
@@ -464,13 +464,13 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
                 // ConfigureMode rebuilds the trigger as the class for the mode; its result is not
                 // checked, and an unknown number only shows a message.
                 this.ConfigureMode(GetContext(), mode);
-                context.FindOrCreateVariable(this, ConfigKeys.AutoStartKey, false);
+                context.FindOrCreateVariable(this, ConfigKeys.TriggerModeKey, false);
             }
-            else if (expression.StartsWith(ConfigKeys.WorkingModeKey))
+            else if (expression.StartsWith(ConfigKeys.AcknowledgeKey))
             {
                 try
                 {
-                    string acknowledge = expression.Replace(ConfigKeys.WorkingModeKey, String.Empty);
+                    string acknowledge = expression.Replace(ConfigKeys.AcknowledgeKey, String.Empty);
                     // Expects NAME,MODE split at the first comma; for example the remainder X,2
                     // gives name X and mode 2. Without a comma, Substring(0, -1) throws, and like
                     // a bad number the message goes to errorMessages instead of stopping
@@ -494,47 +494,47 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             ReadValue(expression);
             commandType = ConfigKeys.AddressPrefix;
         }
-        else if (expression.StartsWith(ConfigKeys.CellKey))
+        else if (expression.StartsWith(ConfigKeys.OverrideExistingFileKey))
         {
             // The remainder must be an integer; exactly 1 gives true and any other number gives
-            // false. The ValueKey branch below works the same way.
-            GetContext().GetWorkbook().GetSettings().SetAutoStart(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.CellKey, String.Empty)) == 1));
-            context.FindOrCreateVariable(this, ConfigKeys.CellKey, false);
+            // false. The AppendTriggeredSheetNamesKey branch below works the same way.
+            GetContext().GetWorkbook().GetSettings().SetOverrideExistingFile(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.OverrideExistingFileKey, String.Empty)) == 1));
+            context.FindOrCreateVariable(this, ConfigKeys.OverrideExistingFileKey, false);
         }
-        else if (expression.StartsWith(ConfigKeys.ValueKey))
+        else if (expression.StartsWith(ConfigKeys.AppendTriggeredSheetNamesKey))
         {
-            GetContext().GetWorkbook().GetSettings().SetIsConnected(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.ValueKey, String.Empty)) == 1));
-            context.FindOrCreateVariable(this, ConfigKeys.ValueKey, false);
+            GetContext().GetWorkbook().GetSettings().SetAppendTriggeredSheetNames(Convert.ToBoolean(Convert.ToInt32(expression.Replace(ConfigKeys.AppendTriggeredSheetNamesKey, String.Empty)) == 1));
+            context.FindOrCreateVariable(this, ConfigKeys.AppendTriggeredSheetNamesKey, false);
         }
-        else if (expression.StartsWith(ConfigKeys.SheetKey))
+        else if (expression.StartsWith(ConfigKeys.OutputFormatKey))
         {
             // Unlike most branches, the remainder here is neither trimmed nor lower-cased, so
             // spaces after the key stay in the value.
-            GetContext().GetWorkbook().GetSettings().SetExportFolder(GetCell().StringCellValue.Substring(ConfigKeys.SheetKey.Length));
-            context.FindOrCreateVariable(this, ConfigKeys.SheetKey, false);
+            GetContext().GetWorkbook().GetSettings().SetOutputFormat(GetCell().StringCellValue.Substring(ConfigKeys.OutputFormatKey.Length));
+            context.FindOrCreateVariable(this, ConfigKeys.OutputFormatKey, false);
         }
-        else if (expression.StartsWith(ConfigKeys.EnabledKey))
+        else if (expression.StartsWith(ConfigKeys.AutostartKey))
         {
-            string enabledText = expression.Replace(ConfigKeys.EnabledKey, String.Empty);
+            string enabledText = expression.Replace(ConfigKeys.AutostartKey, String.Empty);
             // Convert.ToBoolean accepts only true or false in any case; the flag is kept on this
             // instance and copied to the config.
             SetFlag(Convert.ToBoolean(enabledText));
-            GetContext().GetWorkbook().GetSettings().SetEnabled(GetFlag());
-            context.FindOrCreateVariable(this, ConfigKeys.EnabledKey, true);
+            GetContext().GetWorkbook().GetSettings().SetAutostart(GetFlag());
+            context.FindOrCreateVariable(this, ConfigKeys.AutostartKey, true);
         }
-        else if (expression.StartsWith(ConfigKeys.DefaultValue))
+        else if (expression.StartsWith(ConfigKeys.MaxCountOfFilesKey))
         {
             // An empty remainder keeps the timeout at -1; any other text must be an integer.
-            string timeoutText = expression.Replace(ConfigKeys.DefaultValue, String.Empty);
+            string timeoutText = expression.Replace(ConfigKeys.MaxCountOfFilesKey, String.Empty);
             int timeout = -1;
             if (!String.IsNullOrWhiteSpace(timeoutText))
             {
                 timeout = Convert.ToInt32(timeoutText);
             }
-            GetContext().GetWorkbook().GetSettings().SetTimeout(timeout);
-            context.FindOrCreateVariable(this, ConfigKeys.DefaultValue, true);
+            GetContext().GetWorkbook().GetSettings().SetMaxCountOfFiles(timeout);
+            context.FindOrCreateVariable(this, ConfigKeys.MaxCountOfFilesKey, true);
         }
-        else if (expression.StartsWith(ConfigKeys.ColumnKey))
+        else if (expression.StartsWith(ConfigKeys.RegionKey))
         {
             if (GetContext().GetRegions() == null)
             {
@@ -542,7 +542,7 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
             }
 
             // Reads the original text so the region name and first field keep their case.
-            string definition = GetCell().StringCellValue.Replace(ConfigKeys.ColumnKey, String.Empty);
+            string definition = GetCell().StringCellValue.Replace(ConfigKeys.RegionKey, String.Empty);
 
             if (definition.Length > 0)
             {
@@ -601,21 +601,21 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
                         GetContext().GetWorkbook().SetRegionItems(new List<MergeRegionEditor>());
                     GetContext().GetWorkbook().GetRegionItems().Add(region);
 
-                    context.FindOrCreateVariable(this, ConfigKeys.ColumnKey, false).SetDescription(name);
+                    context.FindOrCreateVariable(this, ConfigKeys.RegionKey, false).SetDescription(name);
                 }
                 else
                 {
                     // A definition without four fields still registers the cell with its region
                     // name but adds no region.
-                    context.FindOrCreateVariable(this, ConfigKeys.ColumnKey, false).SetDescription(name);
+                    context.FindOrCreateVariable(this, ConfigKeys.RegionKey, false).SetDescription(name);
                 }
             }
         }
-        else if (expression.StartsWith(ConfigKeys.TimeoutKey))
+        else if (expression.StartsWith(ConfigKeys.TimestampKey))
         {
-            string labelText = GetCell().StringCellValue.Replace(ConfigKeys.TimeoutKey, String.Empty);
+            string labelText = GetCell().StringCellValue.Replace(ConfigKeys.TimestampKey, String.Empty);
             SetLabel(labelText);
-            context.FindOrCreateVariable(this, ConfigKeys.TimeoutKey, true);
+            context.FindOrCreateVariable(this, ConfigKeys.TimestampKey, true);
         }
         else
         {
@@ -883,8 +883,8 @@ internal sealed class CellCandidate : NoEditStyleCollectionEditor
 
         if (IsEnabled())
         {
-            // The TimeoutKey command writes the current local time instead of any value.
-            if (GetCommandType() == ConfigKeys.TimeoutKey)
+            // The TimestampKey command writes the current local time instead of any value.
+            if (GetCommandType() == ConfigKeys.TimestampKey)
             {
                 target.SetCellValue(DateTime.Now);
             }

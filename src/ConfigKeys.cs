@@ -1,7 +1,7 @@
 /*
  * Holds one connection and sheet configuration together with the placeholder tokens that
- * spreadsheet cells use. Only the sheet name, slot, rack and device type setters raise IsDirty,
- * and only on a real change. An optional CellCandidate binding ties the settings to one cell: the
+ * spreadsheet cells use. Only the PLC IP address, rack, slot and device type setters raise
+ * IsDirty, and only on a real change. An optional CellCandidate binding ties the settings to one cell: the
  * cell text carries the controller address, which must begin with AddressPrefix, and value text is
  * pushed into the binding's PLC value.
  */
@@ -11,87 +11,73 @@ using IPS7Lnk.Advanced;
 
 internal sealed class ConfigKeys
 {
-    private int slot;
-    private int rack = 2;
+    private int rack;
+    private int slot = 2;
     private SiemensDeviceType deviceType = SiemensDeviceType.S7300_400;
-    private string sheetName = Settings.PlcAddress_Default;
+    private string plcIpAddress = Settings.PlcAddress_Default;
     private CellCandidate binding;
-    private string sourceText = string.Empty;
-    private bool isConnected;
-    private bool autoStart;
+    private string destinationPath = string.Empty;
+    private bool appendTriggeredSheetNames;
+    private bool overrideExistingFile;
     /// <summary>
-    /// Tokens are matched against cell text, and the string values, not the field names, tell which
-    /// token is which. TimeoutKey is a prefix of ValueKey and EnabledKey, so a StartsWith test on
-    /// it also matches those two.
+    /// Tokens are matched against cell text. TimestampKey is a prefix of
+    /// AppendTriggeredSheetNamesKey and AutostartKey, so a StartsWith test on it also matches those
+    /// two.
     /// </summary>
     public static readonly string AddressPrefix = "{{plc[";
-    public static readonly string ProtocolKey = "{{cell[";
-    public static readonly string SlotKey = "{{argument[";
-    public static readonly string RackKey = "{{argument-class[";
+    public static readonly string PlcIpAddressKey = "{{cell[";
+    public static readonly string RackKey = "{{argument[";
+    public static readonly string SlotKey = "{{argument-class[";
     public static readonly string DeviceTypeKey = "{{argument-comment[";
-    public static readonly string ConnectionKey = "{{id[";
-    public static readonly string SourceKey = "{{index[";
-    public static readonly string AutoStartKey = "{{name[";
-    public static readonly string WorkingModeKey = "{{var[";
-    public static readonly string ExportFolderKey = "{{global:";
-    public static readonly string ReplacementToken = "{{$";
-    public static readonly string SheetKey = "]}}";
-    public static readonly string CellKey = "}}";
+    public static readonly string TriggerKey = "{{id[";
+    public static readonly string IntervalKey = "{{index[";
+    public static readonly string TriggerModeKey = "{{name[";
+    public static readonly string AcknowledgeKey = "{{var[";
+    public static readonly string DestinationPathKey = "{{global:";
+    public static readonly string FileNameKey = "{{$";
+    public static readonly string OutputFormatKey = "]}}";
+    public static readonly string OverrideExistingFileKey = "}}";
     public static readonly string RowKey = "{{date-local[";
-    public static readonly string ColumnKey = "{{time-local[";
-    public static readonly string ValueKey = "{{datetime-local[";
-    public static readonly string TimeoutKey = "{{datetime-local";
-    public static readonly string EnabledKey = "{{datetime-local-old[";
+    public static readonly string RegionKey = "{{time-local[";
+    public static readonly string AppendTriggeredSheetNamesKey = "{{datetime-local[";
+    public static readonly string TimestampKey = "{{datetime-local";
+    public static readonly string AutostartKey = "{{datetime-local-old[";
     public static readonly string EmptyValue = string.Empty;
-    public static readonly string DefaultValue = "[auto fit]";
+    public static readonly string MaxCountOfFilesKey = "[auto fit]";
     /// <summary>
     /// KnownValues wraps this list read-only, so callers can read it but not add to it. The list
-    /// holds EmptyValue and DefaultValue but not AddressPrefix.
+    /// holds EmptyValue and MaxCountOfFilesKey but not AddressPrefix.
     /// </summary>
-    private static List<string> allValues = new List<string>(new string[] { EmptyValue, ProtocolKey, SlotKey, RackKey, DeviceTypeKey, ExportFolderKey, ReplacementToken, SheetKey, CellKey, ConnectionKey, SourceKey, AutoStartKey, RowKey, ColumnKey, ValueKey, TimeoutKey, EnabledKey, DefaultValue, WorkingModeKey });
+    private static List<string> allValues = new List<string>(new string[] { EmptyValue, PlcIpAddressKey, RackKey, SlotKey, DeviceTypeKey, DestinationPathKey, FileNameKey, OutputFormatKey, OverrideExistingFileKey, TriggerKey, IntervalKey, TriggerModeKey, RowKey, RegionKey, AppendTriggeredSheetNamesKey, TimestampKey, AutostartKey, MaxCountOfFilesKey, AcknowledgeKey });
     public static IList<string> KnownValues = allValues.AsReadOnly();
-    private int timeout;
-    private string valueText = string.Empty;
+    private int maxCountOfFiles;
+    private string fileName = string.Empty;
     /// <summary>
     /// Starts true, so a new configuration already counts as changed. Only MarkDirty sets it, and
     /// nothing in this class clears it.
     /// </summary>
     public bool IsDirty = true;
     private PlcExcelExporter.WorkingMode workingMode;
-    private string exportFolder = Settings.Syntax_Default;
-    private bool enabled = false;
+    private string outputFormat = Settings.Syntax_Default;
+    private bool autostart = false;
 
     public ConfigKeys()
     {
         this.SetWorkingMode(PlcExcelExporter.WorkingMode.CopySheet);
     }
 
-    public string GetSheetName()
+    public string GetPlcIpAddress()
     {
-        return this.sheetName;
+        return this.plcIpAddress;
     }
 
-    public void SetSheetName(string value)
+    public void SetPlcIpAddress(string value)
     {
         // Comparing first means writing the same value again leaves IsDirty as it is, and the
-        // slot, rack and device type setters follow the same pattern.
-        if (this.sheetName != value)
+        // rack, slot and device type setters follow the same pattern.
+        if (this.plcIpAddress != value)
         {
-            this.sheetName = value;
-            this.MarkDirty();
-        }
-    }
-
-    public int GetSlot()
-    {
-        return this.slot;
-    }
-
-    public void SetSlot(int value)
-    {
-        if (this.slot != value)
-        {
-            this.slot = value;
+            this.plcIpAddress = value;
             this.MarkDirty();
         }
     }
@@ -106,6 +92,20 @@ internal sealed class ConfigKeys
         if (this.rack != value)
         {
             this.rack = value;
+            this.MarkDirty();
+        }
+    }
+
+    public int GetSlot()
+    {
+        return this.slot;
+    }
+
+    public void SetSlot(int value)
+    {
+        if (this.slot != value)
+        {
+            this.slot = value;
             this.MarkDirty();
         }
     }
@@ -134,39 +134,39 @@ internal sealed class ConfigKeys
         this.binding = value;
     }
 
-    public string GetSourceText()
+    public string GetDestinationPath()
     {
-        return this.sourceText;
+        return this.destinationPath;
     }
 
-    public void SetSourceText(string value)
+    public void SetDestinationPath(string value)
     {
-        this.sourceText = value;
+        this.destinationPath = value;
     }
 
-    public bool GetIsConnected()
+    public bool GetAppendTriggeredSheetNames()
     {
-        return this.isConnected;
+        return this.appendTriggeredSheetNames;
     }
 
-    public void SetIsConnected(bool value)
+    public void SetAppendTriggeredSheetNames(bool value)
     {
-        this.isConnected = value;
+        this.appendTriggeredSheetNames = value;
     }
 
-    public bool GetAutoStart()
+    public bool GetOverrideExistingFile()
     {
-        return this.autoStart;
+        return this.overrideExistingFile;
     }
 
-    public void SetAutoStart(bool value)
+    public void SetOverrideExistingFile(bool value)
     {
-        this.autoStart = value;
+        this.overrideExistingFile = value;
     }
 
     /// <summary>
     /// Routes text into the binding. Text starting with AddressPrefix is treated as an address: if
-    /// ReadValue rejects it, aro(true) is called on the context settings and the cell text stays
+    /// ReadValue rejects it, SetActive(true) is called on the context settings and the cell text stays
     /// unchanged; otherwise the cell text becomes that bare address. Any other text is assigned to
     /// the bound PLC value. Null text, no binding or no PLC value make the call do nothing.
     /// </summary>
@@ -201,7 +201,7 @@ internal sealed class ConfigKeys
     }
 
     /// <summary>
-    /// Removes every ReplacementToken from the cell text and keeps the result only if it then
+    /// Removes every FileNameKey from the cell text and keeps the result only if it then
     /// starts with AddressPrefix. For example, "{{${{plc[x]}}" gives "{{plc[x]}}", while
     /// "{{cell[x]}}" gives an empty string, as does having no binding.
     /// </summary>
@@ -209,7 +209,7 @@ internal sealed class ConfigKeys
     {
         if (this.GetBinding() != null)
         {
-            string s = this.GetBinding().GetCellText().Replace(ReplacementToken, string.Empty);
+            string s = this.GetBinding().GetCellText().Replace(FileNameKey, string.Empty);
             if (!s.StartsWith(AddressPrefix))
             {
                 s = string.Empty;
@@ -223,14 +223,14 @@ internal sealed class ConfigKeys
 
     /// <summary>
     /// Needs a binding, and ignores text without AddressPrefix. The cell first gets the address
-    /// behind ReplacementToken, and ApplyValue swaps in the bare address only if ReadValue accepts
+    /// behind FileNameKey, and ApplyValue swaps in the bare address only if ReadValue accepts
     /// it, so a rejected address stays marked with the token.
     /// </summary>
     public void SetAddress(string value)
     {
         if (value.StartsWith(AddressPrefix))
         {
-            this.GetBinding().SetCellText(string.Format("{0}{1}", ReplacementToken, value));
+            this.GetBinding().SetCellText(string.Format("{0}{1}", FileNameKey, value));
             this.ApplyValue(value);
         }
     }
@@ -241,7 +241,7 @@ internal sealed class ConfigKeys
     public void AssignBinding(string value, CellCandidate descriptor)
     {
         this.SetBinding(descriptor);
-        this.SetValueText(value);
+        this.SetFileName(value);
     }
 
     /// <summary>
@@ -249,27 +249,27 @@ internal sealed class ConfigKeys
     /// it. A blank value keeps the earlier cached text, which is also what comes back when there is
     /// no binding.
     /// </summary>
-    public string GetValueText()
+    public string GetFileName()
     {
         if (this.GetBinding() != null && this.GetBinding().GetPlcValue() != null)
         {
             string s = this.GetBinding().GetPlcValue().Value == null ? "null" : this.GetBinding().GetPlcValue().Value.ToString();
             if (!string.IsNullOrWhiteSpace(s))
             {
-                this.valueText = s;
+                this.fileName = s;
             }
         }
 
-        return this.valueText;
+        return this.fileName;
     }
 
     /// <summary>
-    /// The text is cached even when ApplyValue cannot use it, so GetValueText returns it until a
+    /// The text is cached even when ApplyValue cannot use it, so GetFileName returns it until a
     /// bound PLC value replaces it.
     /// </summary>
-    public void SetValueText(string value)
+    public void SetFileName(string value)
     {
-        this.valueText = value;
+        this.fileName = value;
         this.ApplyValue(value);
     }
 
@@ -278,7 +278,7 @@ internal sealed class ConfigKeys
     /// </summary>
     public string GetDisplayName()
     {
-        return string.Format("{0} ({1}, rack {2}, slot {3})", this.sheetName, this.deviceType, this.slot, this.rack);
+        return string.Format("{0} ({1}, rack {2}, slot {3})", this.plcIpAddress, this.deviceType, this.rack, this.slot);
     }
 
     private void MarkDirty()
@@ -296,33 +296,33 @@ internal sealed class ConfigKeys
         this.workingMode = value;
     }
 
-    public string GetExportFolder()
+    public string GetOutputFormat()
     {
-        return this.exportFolder;
+        return this.outputFormat;
     }
 
-    public void SetExportFolder(string value)
+    public void SetOutputFormat(string value)
     {
-        this.exportFolder = value;
+        this.outputFormat = value;
     }
 
-    public bool GetEnabled()
+    public bool GetAutostart()
     {
-        return this.enabled;
+        return this.autostart;
     }
 
-    public void SetEnabled(bool value)
+    public void SetAutostart(bool value)
     {
-        this.enabled = value;
+        this.autostart = value;
     }
 
-    public int GetTimeout()
+    public int GetMaxCountOfFiles()
     {
-        return this.timeout;
+        return this.maxCountOfFiles;
     }
 
-    public void SetTimeout(int value)
+    public void SetMaxCountOfFiles(int value)
     {
-        this.timeout = value;
+        this.maxCountOfFiles = value;
     }
 }

@@ -106,7 +106,7 @@ internal sealed class ExcelOutputSettings
 		{
 			if (this.exporter != null)
 			{
-				this.destinationFileName = this.exporter.Workbook().GetSettings().GetValueText();
+				this.destinationFileName = this.exporter.Workbook().GetSettings().GetFileName();
 			}
 			return this.destinationFileName;
 		}
@@ -115,8 +115,8 @@ internal sealed class ExcelOutputSettings
 			if (this.exporter != null)
 			{
 				MainForm.IsUpdatingView = true;
-				this.exporter.Workbook().GetSettings().SetValueText(value);
-				this.destinationFileName = this.exporter.Workbook().GetSettings().GetValueText();
+				this.exporter.Workbook().GetSettings().SetFileName(value);
+				this.destinationFileName = this.exporter.Workbook().GetSettings().GetFileName();
 				this.PlcAddressOfFileName = this.PlcAddressOfFileName;
 				MainForm.IsUpdatingView = false;
 			}

@@ -134,7 +134,7 @@ internal sealed class ExportController
                     if (outputSettings.DestinationFileName.ToUpper().StartsWith(ConfigKeys.AddressPrefix.ToUpper()))
                     {
                         // that means there is a PLC address that represents the output file name...
-                        hotfolder.Workbook().GetSettings().SetValueText(outputSettings.DestinationFileName);
+                        hotfolder.Workbook().GetSettings().SetFileName(outputSettings.DestinationFileName);
 
                         outputSettings.PlcAddressOfFileName = outputSettings.PlcAddressOfFileName;
                     }
@@ -355,7 +355,7 @@ internal sealed class ExportController
         {
             foreach (CellBinding prop in v.GetVariableBindings())
             {
-                if (prop.IsSelected() && prop.GetGroup() == ConfigKeys.ProtocolKey)
+                if (prop.IsSelected() && prop.GetGroup() == ConfigKeys.PlcIpAddressKey)
                 {
                     SheetSync.defaultSheetName = v.SheetName();
                     break;
@@ -820,26 +820,26 @@ internal sealed class ExportController
             sheet = hotfolder.Workbook().AddSheet(SheetSync.defaultSheetName, false);
         }
 
-        sheet.SetVariableValue(ConfigKeys.ProtocolKey, outputSettings.PlcIPAddress);
-        sheet.SetVariableValue(ConfigKeys.SlotKey, outputSettings.Rack.ToString());
-        sheet.SetVariableValue(ConfigKeys.RackKey, outputSettings.Slot.ToString());
-        sheet.SetVariableValue(ConfigKeys.SheetKey, outputSettings.OutputFormat);
+        sheet.SetVariableValue(ConfigKeys.PlcIpAddressKey, outputSettings.PlcIPAddress);
+        sheet.SetVariableValue(ConfigKeys.RackKey, outputSettings.Rack.ToString());
+        sheet.SetVariableValue(ConfigKeys.SlotKey, outputSettings.Slot.ToString());
+        sheet.SetVariableValue(ConfigKeys.OutputFormatKey, outputSettings.OutputFormat);
         sheet.SetVariableValue(ConfigKeys.DeviceTypeKey, outputSettings.PLCDeviceType.ToString());
 
         if (!string.IsNullOrWhiteSpace(outputSettings.PlcAddressOfFileName))
         {
-            sheet.SetVariableValue(ConfigKeys.ReplacementToken, outputSettings.PlcAddressOfFileName);
+            sheet.SetVariableValue(ConfigKeys.FileNameKey, outputSettings.PlcAddressOfFileName);
         }
         else
         {
-            sheet.SetVariableValue(ConfigKeys.ReplacementToken, outputSettings.DestinationFileName);
+            sheet.SetVariableValue(ConfigKeys.FileNameKey, outputSettings.DestinationFileName);
         }
 
-        sheet.SetVariableValue(ConfigKeys.ExportFolderKey, outputSettings.DestinationPath);
-        sheet.SetVariableValue(ConfigKeys.CellKey, (outputSettings.OverrideExistingFile ? 1 : 0).ToString());
-        sheet.SetVariableValue(ConfigKeys.ValueKey, (outputSettings.AppendTriggerdSheetNames ? 1 : 0).ToString());
+        sheet.SetVariableValue(ConfigKeys.DestinationPathKey, outputSettings.DestinationPath);
+        sheet.SetVariableValue(ConfigKeys.OverrideExistingFileKey, (outputSettings.OverrideExistingFile ? 1 : 0).ToString());
+        sheet.SetVariableValue(ConfigKeys.AppendTriggeredSheetNamesKey, (outputSettings.AppendTriggerdSheetNames ? 1 : 0).ToString());
 
-        sheet.SetVariableValue(ConfigKeys.DefaultValue, outputSettings.MaxCountOfFiles.ToString());
+        sheet.SetVariableValue(ConfigKeys.MaxCountOfFilesKey, outputSettings.MaxCountOfFiles.ToString());
 
         hotfolder.Workbook().GetSheets().ForEach(o => o.SetRowSyncPending(true));
 

@@ -168,11 +168,11 @@ internal sealed partial class PlcExcelExporter
 	{
 		var e = Workbook().GetSettings();
 
-		if (string.IsNullOrWhiteSpace(e.GetSourceText()))
+		if (string.IsNullOrWhiteSpace(e.GetDestinationPath()))
 		{
-			e.SetSourceText(new FileInfo(templatePath).Directory.FullName);
+			e.SetDestinationPath(new FileInfo(templatePath).Directory.FullName);
 		}
-		return e.GetSourceText();
+		return e.GetDestinationPath();
 	}
 	/// <summary>
 	/// Sets the directory.
@@ -182,7 +182,7 @@ internal sealed partial class PlcExcelExporter
 
 	public void SetOutputPath(string path)
 	{
-		Workbook().GetSettings().SetSourceText(path);
+		Workbook().GetSettings().SetDestinationPath(path);
 	}
 
 	public bool AnySheetMatches()
@@ -264,25 +264,25 @@ internal sealed partial class PlcExcelExporter
 
 	public void ApplyExportSettings()
 	{
-		Workbook().GetSettings().SetEnabled(ExportController.AppSettings.Autostart);
+		Workbook().GetSettings().SetAutostart(ExportController.AppSettings.Autostart);
 
 		var workerDir = Workbook().GetSettings();
 
-		CurrentSettings().DestinationFileName = workerDir.GetValueText();
-		CurrentSettings().DestinationPath = workerDir.GetSourceText();
+		CurrentSettings().DestinationFileName = workerDir.GetFileName();
+		CurrentSettings().DestinationPath = workerDir.GetDestinationPath();
 		CurrentSettings().WorkingMode = workerDir.GetWorkingMode();
-		CurrentSettings().OutputFormat = workerDir.GetExportFolder();
-		CurrentSettings().OverrideExistingFile = workerDir.GetAutoStart();
+		CurrentSettings().OutputFormat = workerDir.GetOutputFormat();
+		CurrentSettings().OverrideExistingFile = workerDir.GetOverrideExistingFile();
 		CurrentSettings().PlcAddressOfFileName = workerDir.GetAddress();
 		CurrentSettings().PLCDeviceType = workerDir.GetDeviceType();
-		CurrentSettings().PlcIPAddress = workerDir.GetSheetName();
-		CurrentSettings().Rack = workerDir.GetSlot();
-		CurrentSettings().Slot = workerDir.GetRack();
+		CurrentSettings().PlcIPAddress = workerDir.GetPlcIpAddress();
+		CurrentSettings().Rack = workerDir.GetRack();
+		CurrentSettings().Slot = workerDir.GetSlot();
 		CurrentSettings().TemplateFilePath = templatePath;
-		CurrentSettings().Autostart = workerDir.GetEnabled();
+		CurrentSettings().Autostart = workerDir.GetAutostart();
 		CurrentSettings().WriteInterval = 10000;
-		CurrentSettings().MaxCountOfFiles = workerDir.GetTimeout();
-		CurrentSettings().AppendTriggerdSheetNames = workerDir.GetIsConnected();
+		CurrentSettings().MaxCountOfFiles = workerDir.GetMaxCountOfFiles();
+		CurrentSettings().AppendTriggerdSheetNames = workerDir.GetAppendTriggeredSheetNames();
 
 		if (CurrentSettings().WorkingMode == WorkingMode.AppendSheet)
 			CurrentSettings().OverrideExistingFile = true;
@@ -1075,7 +1075,7 @@ internal sealed partial class PlcExcelExporter
 			{
 				var wd = Workbook().GetSettings();
 
-				return CreateConnection(wd.GetSheetName(), wd.GetDeviceType(), wd.GetSlot(), wd.GetRack());
+				return CreateConnection(wd.GetPlcIpAddress(), wd.GetDeviceType(), wd.GetRack(), wd.GetSlot());
 			}
 		}
 
@@ -1116,8 +1116,8 @@ internal sealed partial class PlcExcelExporter
 
 	private void UpdateFileNameSettings()
 	{
-		CurrentSettings().DestinationFileName = Workbook().GetSettings().GetValueText();
-		CurrentSettings().PlcAddressOfFileName = Workbook().GetSettingsCopy().GetCellText().Replace(ConfigKeys.ReplacementToken, string.Empty);
+		CurrentSettings().DestinationFileName = Workbook().GetSettings().GetFileName();
+		CurrentSettings().PlcAddressOfFileName = Workbook().GetSettingsCopy().GetCellText().Replace(ConfigKeys.FileNameKey, string.Empty);
 	}
 
 	private void ApplyStylesRotate(SheetSync sheet)

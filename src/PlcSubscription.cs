@@ -27,9 +27,9 @@ internal class PlcSubscription : IEquatable<PlcSubscription>
     public static List<ICell> PendingCells = new List<ICell>();
 
     CellBinding trigger;
-    CellBinding ackTrigger;
-    CellBinding offTrigger;
-    CellBinding resetTrigger;
+    CellBinding intervalBinding;
+    CellBinding modeBinding;
+    CellBinding acknowledgeBinding;
 
     bool hasAcknowledge;
     PlcBoolean acknowledgeFlag;
@@ -123,31 +123,31 @@ internal class PlcSubscription : IEquatable<PlcSubscription>
         this.trigger = trigger;
     }
 
-    public CellBinding GetAckTrigger()
+    public CellBinding GetIntervalBinding()
     {
-        return this.ackTrigger;
+        return this.intervalBinding;
     }
-    public void SetAckTrigger(CellBinding ackTrigger)
+    public void SetIntervalBinding(CellBinding intervalBinding)
     {
-        this.ackTrigger = ackTrigger;
-    }
-
-    public CellBinding GetOffTrigger()
-    {
-        return this.offTrigger;
-    }
-    public void SetOffTrigger(CellBinding offTrigger)
-    {
-        this.offTrigger = offTrigger;
+        this.intervalBinding = intervalBinding;
     }
 
-    public CellBinding GetResetTrigger()
+    public CellBinding GetModeBinding()
     {
-        return this.resetTrigger;
+        return this.modeBinding;
     }
-    public void SetResetTrigger(CellBinding resetTrigger)
+    public void SetModeBinding(CellBinding modeBinding)
     {
-        this.resetTrigger = resetTrigger;
+        this.modeBinding = modeBinding;
+    }
+
+    public CellBinding GetAcknowledgeBinding()
+    {
+        return this.acknowledgeBinding;
+    }
+    public void SetAcknowledgeBinding(CellBinding acknowledgeBinding)
+    {
+        this.acknowledgeBinding = acknowledgeBinding;
     }
 
     public SheetSync GetTag()

@@ -34,7 +34,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     private List<CellBinding> _variableBindings = new List<CellBinding>();
     private List<MergedRegionHelper> _mergedRegions = new List<MergedRegionHelper>();
     private List<MergedRegionHelper> _displayRegions = new List<MergedRegionHelper>();
-    private bool _firstSheetVariable = true;
+    private bool _firstRegionVariable = true;
     private RegionDisplayCollection _regionDisplays = new RegionDisplayCollection();
 
     public static string defaultSheetName = ResourceStrings.Get(-1266331543);
@@ -314,9 +314,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         GetTrigger().SetAcknowledgeFlag(new PlcBoolean((PlcAddress)address));
         GetTrigger().SetAcknowledgeMode((PlcSubscription.AcknowledgeMode)mode);
         GetTrigger().SetHasAcknowledge(true);
-        FindOrCreateVariable(cell, ConfigKeys.WorkingModeKey, false);
-        GetTrigger().SetResetTrigger(GetVariableBindings().Where(DelegateCache.FirstVariableFilter ?? (DelegateCache.FirstVariableFilter = DelegateCache.Instance.MatchFirstVariable)).FirstOrDefault());
-        UpdateBinding(_trigger.GetResetTrigger(), string.Format(ResourceStrings.Get(-1266331567), address, mode));
+        FindOrCreateVariable(cell, ConfigKeys.AcknowledgeKey, false);
+        GetTrigger().SetAcknowledgeBinding(GetVariableBindings().Where(DelegateCache.FirstVariableFilter ?? (DelegateCache.FirstVariableFilter = DelegateCache.Instance.MatchFirstVariable)).FirstOrDefault());
+        UpdateBinding(_trigger.GetAcknowledgeBinding(), string.Format(ResourceStrings.Get(-1266331567), address, mode));
     }
 
     public CellBinding FindOrCreateVariable(CellCandidate cell, string address, bool isVariable)
@@ -333,7 +333,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             binding = new CellBinding(SheetName(), holder.Address);
             GetVariableBindings().Add(binding);
         }
-        if (holder.Address == ConfigKeys.ColumnKey && binding.IsSelected())
+        if (holder.Address == ConfigKeys.RegionKey && binding.IsSelected())
         {
             binding = new CellBinding(SheetName(), holder.Address);
             GetVariableBindings().Add(binding);
@@ -438,9 +438,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             displayValue = referenceValue.ToLower() == ResourceStrings.Get(-1266337402) ? ResourceStrings.Get(-1266337138) : ResourceStrings.Get(-1266337703);
         }
 
-        string triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.ConnectionKey, address, typeName.ToUpper(), displayValue);
-        string intervalText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.SourceKey, interval);
-        string modeText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.AutoStartKey, (int)mode);
+        string triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.TriggerKey, address, typeName.ToUpper(), displayValue);
+        string intervalText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.IntervalKey, interval);
+        string modeText = string.Format(ResourceStrings.Get(-1266331626), ConfigKeys.TriggerModeKey, (int)mode);
 
         GetTrigger().SetMode(mode);
         GetTrigger().SetName(typeName);
@@ -473,7 +473,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                 if (value == null)
                 {
                     GetTrigger().SetValue(GetTrigger().GetValue());
-                    triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.ConnectionKey, GetTrigger().GetValue().Type.Address, typeName.ToUpper(), displayValue);
+                    triggerText = string.Format(ResourceStrings.Get(-1266331608), ConfigKeys.TriggerKey, GetTrigger().GetValue().Type.Address, typeName.ToUpper(), displayValue);
                     GetSettings().PlcTriggerAddress = GetTrigger().GetValue().Type.Address.ToString();
                     GetSettings().SetActive(true);
                 }
@@ -495,33 +495,33 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
             return;
         }
 
-        GetTrigger().SetTrigger(GetVariableBindings().Where(DelegateCache.VariableBoundFilter ?? (DelegateCache.VariableBoundFilter = DelegateCache.Instance.MatchBoundVariable)).FirstOrDefault());
-        GetTrigger().SetAckTrigger(GetVariableBindings().Where(DelegateCache.VariableAckFilter ?? (DelegateCache.VariableAckFilter = DelegateCache.Instance.MatchAckVariable)).FirstOrDefault());
-        GetTrigger().SetOffTrigger(GetVariableBindings().Where(DelegateCache.VariableRowFilter ?? (DelegateCache.VariableRowFilter = DelegateCache.Instance.MatchRowVariable)).FirstOrDefault());
-        GetTrigger().SetResetTrigger(GetVariableBindings().Where(DelegateCache.VariableWriteFilter ?? (DelegateCache.VariableWriteFilter = DelegateCache.Instance.MatchWriteVariable)).FirstOrDefault());
+        GetTrigger().SetTrigger(GetVariableBindings().Where(DelegateCache.TriggerVariableFilter ?? (DelegateCache.TriggerVariableFilter = DelegateCache.Instance.MatchTriggerVariable)).FirstOrDefault());
+        GetTrigger().SetIntervalBinding(GetVariableBindings().Where(DelegateCache.IntervalVariableFilter ?? (DelegateCache.IntervalVariableFilter = DelegateCache.Instance.MatchIntervalVariable)).FirstOrDefault());
+        GetTrigger().SetModeBinding(GetVariableBindings().Where(DelegateCache.ModeVariableFilter ?? (DelegateCache.ModeVariableFilter = DelegateCache.Instance.MatchModeVariable)).FirstOrDefault());
+        GetTrigger().SetAcknowledgeBinding(GetVariableBindings().Where(DelegateCache.VariableWriteFilter ?? (DelegateCache.VariableWriteFilter = DelegateCache.Instance.MatchWriteVariable)).FirstOrDefault());
 
         if (GetTrigger().GetTrigger() == null)
         {
-            GetTrigger().SetTrigger(new CellBinding(SheetName(), ConfigKeys.ConnectionKey));
+            GetTrigger().SetTrigger(new CellBinding(SheetName(), ConfigKeys.TriggerKey));
             AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetTrigger());
             GetVariableBindings().Add(GetTrigger().GetTrigger());
         }
-        if (GetTrigger().GetAckTrigger() == null)
+        if (GetTrigger().GetIntervalBinding() == null)
         {
-            GetTrigger().SetAckTrigger(new CellBinding(SheetName(), ConfigKeys.SourceKey));
-            AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetAckTrigger());
-            GetVariableBindings().Add(GetTrigger().GetAckTrigger());
+            GetTrigger().SetIntervalBinding(new CellBinding(SheetName(), ConfigKeys.IntervalKey));
+            AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetIntervalBinding());
+            GetVariableBindings().Add(GetTrigger().GetIntervalBinding());
         }
-        if (GetTrigger().GetOffTrigger() == null)
+        if (GetTrigger().GetModeBinding() == null)
         {
-            GetTrigger().SetOffTrigger(new CellBinding(SheetName(), ConfigKeys.AutoStartKey));
-            AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetOffTrigger());
-            GetVariableBindings().Add(GetTrigger().GetOffTrigger());
+            GetTrigger().SetModeBinding(new CellBinding(SheetName(), ConfigKeys.TriggerModeKey));
+            AttachSheetToVariable(GetWorkbook(), SheetName(), GetTrigger().GetModeBinding());
+            GetVariableBindings().Add(GetTrigger().GetModeBinding());
         }
 
         UpdateBinding(GetTrigger().GetTrigger(), triggerText);
-        UpdateBinding(GetTrigger().GetAckTrigger(), intervalText);
-        UpdateBinding(GetTrigger().GetOffTrigger(), modeText);
+        UpdateBinding(GetTrigger().GetIntervalBinding(), intervalText);
+        UpdateBinding(GetTrigger().GetModeBinding(), modeText);
 
         if (GetWorkbook().GetActiveRegions() != null)
         {
@@ -783,7 +783,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
                         else
                         {
                             string text = string.Format(ResourceStrings.Get(-1266331517), context.Region.GetSheet().SheetName(), context.Region.GetBounds().FormatRangeAddress(), context.Region.GetBounds().GetRowOffset(), context.Region.GetBounds().GetColumnOffset(), context.Region.GetBounds().GetCountOfReads());
-                            AddSheetVariable(text, context.Region.GetRegionName());
+                            AddRegionVariable(text, context.Region.GetRegionName());
                         }
                     }
                 }
@@ -861,9 +861,9 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     {
         try
         {
-            if (_trigger != null && _trigger.GetResetTrigger() != null)
+            if (_trigger != null && _trigger.GetAcknowledgeBinding() != null)
             {
-                UpdateBinding(_trigger.GetResetTrigger(), string.Format(ResourceStrings.Get(-1266331567), GetSettings().PlcAcknowledgeAddress, (int)GetSettings().PlcAcknowledgeValue));
+                UpdateBinding(_trigger.GetAcknowledgeBinding(), string.Format(ResourceStrings.Get(-1266331567), GetSettings().PlcAcknowledgeAddress, (int)GetSettings().PlcAcknowledgeValue));
                 if (_trigger.GetAcknowledgeFlag().Type.Address != (PlcAddress)GetSettings().PlcAcknowledgeAddress)
                 {
                     _trigger.SetAcknowledgeFlag(new PlcBoolean((PlcAddress)GetSettings().PlcAcknowledgeAddress));
@@ -937,8 +937,8 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     {
         bool isMultiple = true;
         if (string.IsNullOrWhiteSpace(value.Replace(ResourceStrings.Get(-1266337735), string.Empty)) ||
-            (binding.GetGroup() == ConfigKeys.SourceKey && value == ResourceStrings.Get(-1266331480) ||
-             binding.GetGroup() == ConfigKeys.AutoStartKey && binding.GetAlias() == defaultSheetName && GetWorkbook().GetSheets().Count > 1))
+            (binding.GetGroup() == ConfigKeys.IntervalKey && value == ResourceStrings.Get(-1266331480) ||
+             binding.GetGroup() == ConfigKeys.TriggerModeKey && binding.GetAlias() == defaultSheetName && GetWorkbook().GetSheets().Count > 1))
         {
             isMultiple = false;
         }
@@ -976,22 +976,22 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         }
     }
 
-    private void AddSheetVariable(string value, string regionName)
+    private void AddRegionVariable(string value, string regionName)
     {
         CellBinding binding;
-        if (_firstSheetVariable)
+        if (_firstRegionVariable)
         {
-            binding = GetVariableBindings().Where(DelegateCache.VariableSheetFilter ?? (DelegateCache.VariableSheetFilter = DelegateCache.Instance.MatchSheetVariable)).FirstOrDefault();
+            binding = GetVariableBindings().Where(DelegateCache.RegionVariableFilter ?? (DelegateCache.RegionVariableFilter = DelegateCache.Instance.MatchRegionVariable)).FirstOrDefault();
             if (binding == null || !string.IsNullOrWhiteSpace(binding.GetNormalizedName()))
             {
-                binding = new CellBinding(regionName, ConfigKeys.ColumnKey);
+                binding = new CellBinding(regionName, ConfigKeys.RegionKey);
                 AttachSheetToVariable(GetWorkbook(), regionName, binding);
             }
-            _firstSheetVariable = false;
+            _firstRegionVariable = false;
         }
         else
         {
-            binding = new CellBinding(regionName, ConfigKeys.ColumnKey);
+            binding = new CellBinding(regionName, ConfigKeys.RegionKey);
             AttachSheetToVariable(GetWorkbook(), regionName, binding);
         }
         ConfigureBinding(value, regionName, binding);
@@ -1014,7 +1014,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     {
         if (binding.GetDescription() == SheetName() || binding.GetAlias() == SheetName())
         {
-            return binding.GetGroup() == ConfigKeys.ColumnKey;
+            return binding.GetGroup() == ConfigKeys.RegionKey;
         }
         return false;
     }
@@ -1030,45 +1030,45 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         public static Func<CellCandidate, bool> CellFilter;
         public static Func<CellCandidate, int> CellRowKey;
         public static Func<CellCandidate, int> CellColumnKey;
-        public static Func<CellBinding, bool> VariableBoundFilter;
-        public static Func<CellBinding, bool> VariableAckFilter;
-        public static Func<CellBinding, bool> VariableRowFilter;
+        public static Func<CellBinding, bool> TriggerVariableFilter;
+        public static Func<CellBinding, bool> IntervalVariableFilter;
+        public static Func<CellBinding, bool> ModeVariableFilter;
         public static Func<CellBinding, bool> VariableWriteFilter;
         public static Action<Tuple<object, string, CellCandidate>> TupleAction;
         public static Func<CellCandidate, bool> CellWithoutValueFilter;
         public static Func<CellCandidate, bool> CellValueFilter;
         public static Func<CellCandidate, bool> VisibleCellFilter;
-        public static Func<CellBinding, bool> VariableSheetFilter;
+        public static Func<CellBinding, bool> RegionVariableFilter;
         public static readonly DelegateCache Instance = new DelegateCache();
 
         public bool MatchFirstVariable(CellBinding binding)
         {
-            return binding.GetGroup() == ConfigKeys.WorkingModeKey;
+            return binding.GetGroup() == ConfigKeys.AcknowledgeKey;
         }
 
         public bool MatchWriteVariable(CellBinding binding)
         {
-            return binding.GetGroup() == ConfigKeys.WorkingModeKey;
+            return binding.GetGroup() == ConfigKeys.AcknowledgeKey;
         }
 
-        public bool MatchBoundVariable(CellBinding binding)
+        public bool MatchTriggerVariable(CellBinding binding)
         {
-            return binding.GetGroup() == ConfigKeys.ConnectionKey;
+            return binding.GetGroup() == ConfigKeys.TriggerKey;
         }
 
-        public bool MatchAckVariable(CellBinding binding)
+        public bool MatchIntervalVariable(CellBinding binding)
         {
-            return binding.GetGroup() == ConfigKeys.SourceKey;
+            return binding.GetGroup() == ConfigKeys.IntervalKey;
         }
 
-        public bool MatchRowVariable(CellBinding binding)
+        public bool MatchModeVariable(CellBinding binding)
         {
-            return binding.GetGroup() == ConfigKeys.AutoStartKey;
+            return binding.GetGroup() == ConfigKeys.TriggerModeKey;
         }
 
-        public bool MatchSheetVariable(CellBinding binding)
+        public bool MatchRegionVariable(CellBinding binding)
         {
-            return binding.GetGroup() == ConfigKeys.ColumnKey;
+            return binding.GetGroup() == ConfigKeys.RegionKey;
         }
 
         /// <summary>

@@ -79,8 +79,8 @@ public class LoggingTests
         string folder = TestSupport.NewFolder();
         string memory = TestSupport.WriteMemory(folder, "DB1.DBW0 = 0", "DB1.DBW10 = 1");
         string template = Template(folder,
-            new[] { ConfigKeys.ColumnKey + "A2:B2,1,0,3" },
-            new[] { ConfigKeys.TimeoutKey, ConfigKeys.AddressPrefix + ",DB1.DBW0,INTEGER" });
+            new[] { ConfigKeys.RegionKey + "A2:B2,1,0,3" },
+            new[] { ConfigKeys.TimestampKey, ConfigKeys.AddressPrefix + ",DB1.DBW0,INTEGER" });
         TestSupport.WithWindow(form =>
         {
             var logging = BehindLicence.Load(form, template);

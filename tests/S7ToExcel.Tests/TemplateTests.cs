@@ -16,7 +16,7 @@ public class TemplateTests
     {
         string folder = TestSupport.NewFolder();
         string template = TestSupport.WriteTemplate(folder,
-            new[] { new[] { ConfigKeys.ProtocolKey.ToUpper() + "127.0.0.1", ConfigKeys.SlotKey.ToUpper() + "1", ConfigKeys.RackKey.ToUpper() + "3" } },
+            new[] { new[] { ConfigKeys.PlcIpAddressKey.ToUpper() + "127.0.0.1", ConfigKeys.RackKey.ToUpper() + "1", ConfigKeys.SlotKey.ToUpper() + "3" } },
             new[] { "Value", ConfigKeys.AddressPrefix.ToUpper() + ",db1.dbw0,integer" });
         TestSupport.WithWindow(form =>
         {

@@ -57,8 +57,8 @@ internal static class TestSupport
     {
         return new[]
         {
-            new[] { ConfigKeys.ProtocolKey + ip, ConfigKeys.SlotKey + "0", ConfigKeys.RackKey + "2" },
-            new[] { ConfigKeys.ExportFolderKey + folder, ConfigKeys.ReplacementToken + "values", ConfigKeys.DefaultValue + "2" },
+            new[] { ConfigKeys.PlcIpAddressKey + ip, ConfigKeys.RackKey + "0", ConfigKeys.SlotKey + "2" },
+            new[] { ConfigKeys.DestinationPathKey + folder, ConfigKeys.FileNameKey + "values", ConfigKeys.MaxCountOfFilesKey + "2" },
         };
     }
 

@@ -230,9 +230,9 @@ namespace Lorvirix.S7ToExcel
 
 		public void WriteHardwareSettings()
 		{
-			GetSettings().SetSlot(GetExportProfile().CurrentSettings().Rack);
-			GetSettings().SetRack(GetExportProfile().CurrentSettings().Slot);
-			GetSettings().SetSheetName(GetExportProfile().CurrentSettings().PlcIPAddress);
+			GetSettings().SetRack(GetExportProfile().CurrentSettings().Rack);
+			GetSettings().SetSlot(GetExportProfile().CurrentSettings().Slot);
+			GetSettings().SetPlcIpAddress(GetExportProfile().CurrentSettings().PlcIPAddress);
 			GetSettings().SetDeviceType(GetExportProfile().CurrentSettings().PLCDeviceType);
 			GetSheets().ForEach(DelegateCache.ResetSheetAction ?? (DelegateCache.ResetSheetAction = DelegateCache.Instance.ResetSheet));
 		}
