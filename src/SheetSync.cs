@@ -315,7 +315,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         GetTrigger().SetAcknowledgeMode((PlcSubscription.AcknowledgeMode)mode);
         GetTrigger().SetHasAcknowledge(true);
         FindOrCreateVariable(cell, ConfigKeys.AcknowledgeKey, false);
-        GetTrigger().SetAcknowledgeBinding(GetVariableBindings().Where(DelegateCache.FirstVariableFilter ?? (DelegateCache.FirstVariableFilter = DelegateCache.Instance.MatchFirstVariable)).FirstOrDefault());
+        GetTrigger().SetAcknowledgeBinding(GetVariableBindings().Where(DelegateCache.AcknowledgeVariableFilter ?? (DelegateCache.AcknowledgeVariableFilter = DelegateCache.Instance.MatchAcknowledgeVariable)).FirstOrDefault());
         UpdateBinding(_trigger.GetAcknowledgeBinding(), string.Format(ResourceStrings.Get(-1266331567), address, mode));
     }
 
@@ -498,7 +498,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         GetTrigger().SetTrigger(GetVariableBindings().Where(DelegateCache.TriggerVariableFilter ?? (DelegateCache.TriggerVariableFilter = DelegateCache.Instance.MatchTriggerVariable)).FirstOrDefault());
         GetTrigger().SetIntervalBinding(GetVariableBindings().Where(DelegateCache.IntervalVariableFilter ?? (DelegateCache.IntervalVariableFilter = DelegateCache.Instance.MatchIntervalVariable)).FirstOrDefault());
         GetTrigger().SetModeBinding(GetVariableBindings().Where(DelegateCache.ModeVariableFilter ?? (DelegateCache.ModeVariableFilter = DelegateCache.Instance.MatchModeVariable)).FirstOrDefault());
-        GetTrigger().SetAcknowledgeBinding(GetVariableBindings().Where(DelegateCache.VariableWriteFilter ?? (DelegateCache.VariableWriteFilter = DelegateCache.Instance.MatchWriteVariable)).FirstOrDefault());
+        GetTrigger().SetAcknowledgeBinding(GetVariableBindings().Where(DelegateCache.AcknowledgeVariableFilter ?? (DelegateCache.AcknowledgeVariableFilter = DelegateCache.Instance.MatchAcknowledgeVariable)).FirstOrDefault());
 
         if (GetTrigger().GetTrigger() == null)
         {
@@ -948,7 +948,7 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
 
     private void RebuildFilteredCells()
     {
-        SetFilteredCells(GetCells().Where(DelegateCache.VisibleCellFilter ?? (DelegateCache.VisibleCellFilter = DelegateCache.Instance.MatchVisibleCell)).ToList());
+        SetFilteredCells(GetCells().Where(DelegateCache.CellFilter ?? (DelegateCache.CellFilter = DelegateCache.Instance.MatchCell)).ToList());
     }
 
     private void AdvanceRowCursor()
@@ -1026,27 +1026,20 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
     [Serializable]
     private sealed partial class DelegateCache
     {
-        public static Func<CellBinding, bool> FirstVariableFilter;
         public static Func<CellCandidate, bool> CellFilter;
         public static Func<CellCandidate, int> CellRowKey;
         public static Func<CellCandidate, int> CellColumnKey;
         public static Func<CellBinding, bool> TriggerVariableFilter;
         public static Func<CellBinding, bool> IntervalVariableFilter;
         public static Func<CellBinding, bool> ModeVariableFilter;
-        public static Func<CellBinding, bool> VariableWriteFilter;
+        public static Func<CellBinding, bool> AcknowledgeVariableFilter;
         public static Action<Tuple<object, string, CellCandidate>> TupleAction;
         public static Func<CellCandidate, bool> CellWithoutValueFilter;
         public static Func<CellCandidate, bool> CellValueFilter;
-        public static Func<CellCandidate, bool> VisibleCellFilter;
         public static Func<CellBinding, bool> RegionVariableFilter;
         public static readonly DelegateCache Instance = new DelegateCache();
 
-        public bool MatchFirstVariable(CellBinding binding)
-        {
-            return binding.GetGroup() == ConfigKeys.AcknowledgeKey;
-        }
-
-        public bool MatchWriteVariable(CellBinding binding)
+        public bool MatchAcknowledgeVariable(CellBinding binding)
         {
             return binding.GetGroup() == ConfigKeys.AcknowledgeKey;
         }
@@ -1075,11 +1068,6 @@ internal sealed partial class SheetSync : IComparable<SheetSync>
         /// Cells that read a PLC value.
         /// </summary>
         public bool MatchCell(CellCandidate cell)
-        {
-            return cell.GetPlcValue() != null;
-        }
-
-        public bool MatchVisibleCell(CellCandidate cell)
         {
             return cell.GetPlcValue() != null;
         }
